@@ -1,0 +1,219 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CaptionToggleButton
+{
+	public enum State
+	{
+		Hidden,					// The control and caption are hidden
+		PrepDelay,				// The control awaits its desire to appear
+		BlossomingUp,			// Caption is fading in and control is expanding
+		BlossomingDown,			// Control is still expanding but is now downsizing
+		Idle					// Control is visible
+	};
+
+	public UIStateToggleBtn		m_button;
+	public SpriteText			m_caption;
+
+	private State		m_currState;
+	private float		m_prepDelay;
+	private float		m_maxScale;
+	private float		m_riseTimerMax;
+	private float		m_fallTimerMax;
+	private float		m_timer;
+	private Vector2		m_origSize;
+	private bool		m_bHasOrigSize;
+	private float		m_alphaTimer;
+	private bool		m_bWaitUntilBlossomUpToFadeInCaption;
+
+
+	public void Hide( bool bHidden )
+	{
+		m_button.Hide( bHidden );
+		if ( null != m_caption )
+		{
+			m_caption.Hide( bHidden );
+		}
+	}
+
+
+	public void SetState( State destState )
+	{
+		m_currState = destState;
+
+		switch ( m_currState )
+		{
+			case State.Hidden:
+			{
+				Hide( true );
+			}
+			break;
+		
+			case State.PrepDelay:
+			{
+				m_timer = m_prepDelay;
+
+				if ( !m_bHasOrigSize )
+				{
+					m_bHasOrigSize = true;
+					m_origSize.x = m_button.width;
+					m_origSize.y = m_button.height;
+				}
+			}
+			break;
+	
+			case State.BlossomingUp:
+			{
+				m_button.Hide( false );
+				UIUtils.SetSize( m_button, 0f, 0f );
+
+				if ( null != m_caption )
+				{
+					m_caption.Hide( false );
+					UIUtils.SetAlpha( m_caption, 0f );
+				}
+
+				// allow for the timer being consistently mapped
+				m_alphaTimer = m_riseTimerMax + m_fallTimerMax;
+				m_timer = m_riseTimerMax;
+			}
+			break;
+		
+			case State.BlossomingDown:
+			{
+				if ( m_bWaitUntilBlossomUpToFadeInCaption )
+				{
+					m_alphaTimer = m_fallTimerMax;
+				}
+
+				m_timer = m_fallTimerMax;
+			}
+			break;
+		
+			case State.Idle:
+			{
+				
+			}
+			break;
+	
+			default:
+			{
+				Debug.LogError( "Unknown/unsupported state!" );
+			}
+			break;
+		}
+	}
+
+
+	public State GetState()
+	{
+		return m_currState;
+	}
+
+
+	public void OnUpdate( float dt )
+	{
+		float alpha = 0f;
+		float scale = 0f;
+
+		switch ( m_currState )
+		{
+			case State.Hidden:
+			{
+				return;
+			}
+				
+			case State.PrepDelay:
+			{
+				m_timer = Mathf.Max( 0f, m_timer - dt );
+
+				if ( m_timer <= 0f )
+				{
+					SetState( State.BlossomingUp );
+				}
+			}
+			break;
+		
+			case State.BlossomingUp:
+			{
+				m_timer = Mathf.Max( 0f, m_timer - dt );
+				float p = 1f - m_timer / m_riseTimerMax;
+				
+				scale = Mathf.Lerp( 0f, m_maxScale, p );
+				
+				m_alphaTimer = Mathf.Max( 0f, m_alphaTimer - dt );
+				
+				if ( !m_bWaitUntilBlossomUpToFadeInCaption )
+				{
+					alpha = 1f - m_alphaTimer / (m_riseTimerMax + m_fallTimerMax);
+				}
+				
+				if ( m_timer <= 0f )
+				{
+					SetState( State.BlossomingDown );
+				}
+			}
+			break;
+	
+			case State.BlossomingDown:
+			{
+				m_timer = Mathf.Max( 0f, m_timer - dt );
+				float p = 1f - m_timer / m_fallTimerMax;
+				
+				scale = Mathf.Lerp( m_maxScale, 1f, p );
+
+				m_alphaTimer = Mathf.Max( 0f, m_alphaTimer - dt );
+				
+				if ( !m_bWaitUntilBlossomUpToFadeInCaption )
+				{
+					alpha = 1f - m_alphaTimer / (m_riseTimerMax + m_fallTimerMax);
+				}
+				else
+				{
+					alpha = 1f - m_alphaTimer / m_fallTimerMax;
+				}
+
+				if ( m_timer <= 0f )
+				{
+					SetState( State.Idle );
+				}
+			}
+			break;
+		
+			case State.Idle:
+			{
+				scale = 1f;
+				alpha = 1f;
+			}
+			break;
+
+			default:
+			{
+				Debug.LogError( "Unknown/unsupported state!" );
+			}
+			break;
+		}
+		
+		// modify the scale and alpha
+		float width = m_origSize.x * scale;
+		float height = m_origSize.y * scale;
+		UIUtils.SetSize( m_button, width, height );
+
+		if ( null != m_caption )
+		{
+			UIUtils.SetAlpha( m_caption, alpha );
+		}
+	}
+
+
+	public void SetStats( float prepDelay, float maxScale, float riseTimerMax, float fallTimerMax, bool bWaitUntilBlossomUpToFadeInCaption )
+	{
+		m_prepDelay = prepDelay;
+		m_maxScale = maxScale;
+		m_riseTimerMax = riseTimerMax;
+		m_fallTimerMax = fallTimerMax;
+		m_alphaTimer = m_riseTimerMax + m_fallTimerMax;	// allows for the timer being consistently mapped
+		m_bWaitUntilBlossomUpToFadeInCaption = bWaitUntilBlossomUpToFadeInCaption;
+	}
+};

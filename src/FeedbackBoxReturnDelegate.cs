@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback signature with no parameters and no return value.
+/// </summary>
+public delegate void  FeedbackBoxReturnDelegate();

@@ -1,0 +1,4 @@
+/// <summary>
+/// Callback that receives the dialog button index as an int.
+/// </summary>
+public delegate void GenericDialogResultDelegate(int buttonIndex);
