@@ -176,11 +176,11 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
             {
                 if (previousStar)
                 {
-                    m_statAllHellScrap = StatState.HadOldStarGotNewStar;
+                    m_statAllHellScrap = StatState.NewHadOldStar;
                 }
                 else
                 {
-                    m_statAllHellScrap = StatState.GotStar;
+                    m_statAllHellScrap = StatState.NewDidntHaveOldStar;
                 }
             }
             else

@@ -211,7 +211,7 @@ public class LevelCompletedScreen_Normal : LevelCompletedScreen
       m_totalStars++;
       if (isStarForCompletingLevelEarned)
       {
-        m_statCompleted = wasStarForCompletingLevelEarned ? StatState.BeatItBeforeBroNewHighScore : StatState.NewlyBeatItBro;
+        m_statCompleted = wasStarForCompletingLevelEarned ? StatState.NewHadOldStar : StatState.NewDidntHaveOldStar;
       }
       else
       {
@@ -237,7 +237,7 @@ public class LevelCompletedScreen_Normal : LevelCompletedScreen
       m_totalStars++;
       if (isStarForBeatingLevelTimeEarned)
       {
-        m_statBeatTime = wasStarForTimeEarned ? StatState.BeatItBeforeBroNewHighScore : StatState.NewlyBeatItBro;
+        m_statBeatTime = wasStarForTimeEarned ? StatState.NewHadOldStar : StatState.NewDidntHaveOldStar;
       }
       else
       {
@@ -285,7 +285,7 @@ public class LevelCompletedScreen_Normal : LevelCompletedScreen
       m_totalStars++;
       if (isStarForAllCollectablesEarned)
       {
-        m_statAllCollectables = wasStarForAllCollectablesEarned ? StatState.BeatItBeforeBroNewHighScore : StatState.NewlyBeatItBro;
+        m_statAllCollectables = wasStarForAllCollectablesEarned ? StatState.NewHadOldStar : StatState.NewDidntHaveOldStar;
       }
       else
       {

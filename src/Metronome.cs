@@ -16,6 +16,16 @@ using UnityEngine;
 [AddComponentMenu("Metronome/Metronome")]
 public class Metronome : MonoBehaviour
 {
+	// the bits of GetBeatsThisUpdate as flags (LocalMetronome builds its mask with these)
+	public enum MeasureType : uint
+	{
+		Downbeat		= 1u << (int)OnMetronome.ERelevantBeats.Whole,
+		HalfNote		= 1u << (int)OnMetronome.ERelevantBeats.Half,
+		QuarterNote		= 1u << (int)OnMetronome.ERelevantBeats.Quarter,
+		EighthNote		= 1u << (int)OnMetronome.ERelevantBeats.Eighth,
+		SixteenthNote	= 1u << (int)OnMetronome.ERelevantBeats.Sixteenth,
+	}
+	
 	/// <summary>
 	/// How many beats per minute we want
 	/// </summary>

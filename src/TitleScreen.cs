@@ -180,7 +180,7 @@ public class TitleScreen : UIScreen
 			break;
 		case UIScreen.eStatus.IGotPushedOn:
 			//Hide tapjoy banner if it's on for the back button
-			TapjoyManager tapjoyManager = Game.Instance().GetTapJoy();
+			TapJoyInterface tapjoyManager = Game.Instance().GetTapJoy();
 			tapjoyManager.ShowBanner(false);
 			
 			if (Game.Instance().AlreadyShownSplashScreens()) 

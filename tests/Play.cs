@@ -1,0 +1,48 @@
+// Starts the game through the host's own setup, with saved progress in a temporary file, and plays typed commands.
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	static readonly string s_dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+
+	// A first start on a new phone: nothing saved.
+	public static void Fresh()
+	{
+		Directory.CreateDirectory(s_dir);
+		foreach (string file in Directory.GetFiles(s_dir))
+			File.Delete(file);
+		Restart();
+	}
+
+	// A new start of the program, keeping what was saved.
+	public static void Restart()
+	{
+		Directory.CreateDirectory(s_dir);
+		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(s_dir, "prefs.txt"));
+		Environment.SetEnvironmentVariable("SAVE_SERVER_FILE", Path.Combine(s_dir, "saves.txt"));
+		Environment.SetEnvironmentVariable("SAVE_SERVER_PORT", "18765");
+		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "savegames.example=127.0.0.1:18765");
+		Engine.Out = TextWriter.Null;
+		GameHost.Boot();
+	}
+
+	// Runs the commands as a player types them; returns what they printed.
+	public static string Do(params string[] commands)
+	{
+		string output = "";
+		foreach (string command in commands)
+			output += GameHost.Run(command);
+		return output;
+	}
+
+	public static string Screen()
+	{
+		return GameHost.Run("screen");
+	}
+}
