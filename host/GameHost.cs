@@ -35,22 +35,37 @@ namespace Host
 			Engine.Frame();
 		}
 
-		// The game keeps singletons in static fields; a new boot in the same process starts them afresh.
+		// The game keeps singletons in static fields; a new boot in the same process puts back the values they started with.
+		static List<KeyValuePair<FieldInfo, object>> s_staticStart;
+
 		static void ResetGameStatics()
 		{
-			foreach (Type type in typeof(Game).Assembly.GetTypes())
+			if (s_staticStart == null)
 			{
-				if (type.IsGenericTypeDefinition)
-					continue;
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				s_staticStart = new List<KeyValuePair<FieldInfo, object>>();
+				foreach (Type type in typeof(Game).Assembly.GetTypes())
 				{
-					if (field.IsLiteral || field.IsInitOnly)
+					if (type.IsGenericTypeDefinition)
 						continue;
-					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!field.IsLiteral && !field.IsInitOnly)
+							s_staticStart.Add(new KeyValuePair<FieldInfo, object>(field, Copy(field.GetValue(null))));
 				}
-				if (type.TypeInitializer != null)
-					type.TypeInitializer.Invoke(null, null);
+				return;
 			}
+			foreach (KeyValuePair<FieldInfo, object> start in s_staticStart)
+				start.Key.SetValue(null, Copy(start.Value));
+		}
+
+		static object Copy(object value)
+		{
+			Array array = value as Array;
+			if (array != null)
+				return array.Clone();
+			if (value is System.Collections.ICollection && value.GetType().IsGenericType)
+				return Activator.CreateInstance(value.GetType(), value);
+			return value;
 		}
 
 		public static readonly string Help =
@@ -193,11 +208,20 @@ namespace Host
 			return Engine.SceneObjects().Where(g => g.active).SelectMany(g => g.GetComponents<T>());
 		}
 
+		// A tap reaches the top screen's buttons; beneath a pop-up nothing else, otherwise anything shown.
 		public static bool Tap(string name)
+		{
+			UIScreen top = Game.Instance().GetUIScreenManager().GetTopScreen();
+			if (top != null && TapIn(name, top.transform))
+				return true;
+			return (top == null || !top.IsPopUp()) && TapIn(name, null);
+		}
+
+		static bool TapIn(string name, Transform under)
 		{
 			foreach (UIButton b in Live<UIButton>())
 			{
-				if (Shown(b) && !b.IsHidden() && b.controlIsEnabled && (b.name == name || (b.spriteText != null && b.spriteText.Text == name)))
+				if (Shown(b) && !b.IsHidden() && b.controlIsEnabled && Under(b.transform, under) && (b.name == name || (b.spriteText != null && b.spriteText.Text == name)))
 				{
 					b.Tap();
 					return true;
@@ -205,7 +229,7 @@ namespace Host
 			}
 			foreach (UIStateToggleBtn t in Live<UIStateToggleBtn>())
 			{
-				if (Shown(t) && !t.IsHidden() && t.name == name)
+				if (Shown(t) && !t.IsHidden() && Under(t.transform, under) && t.name == name)
 				{
 					t.Tap();
 					return true;
@@ -214,13 +238,21 @@ namespace Host
 			return false;
 		}
 
+		static bool Under(Transform t, Transform root)
+		{
+			for (; root != null && t != null; t = t.parent)
+				if (t == root)
+					return true;
+			return root == null;
+		}
+
 		public static string Screen()
 		{
 			StringBuilder s = new StringBuilder();
 			UIScreen top = Game.Instance().GetUIScreenManager().GetTopScreen();
 			s.AppendLine("screen: " + (top != null ? top.GetType().Name : "(none)") + "  [" + Application.loadedLevelName + "]");
 			foreach (SpriteText t in Live<SpriteText>())
-				if (Shown(t) && !t.IsHidden() && !string.IsNullOrEmpty(t.Text) && t.GetComponent<UIButton>() == null)
+				if (Shown(t) && !t.IsHidden() && !string.IsNullOrEmpty(t.Text) && t.GetComponent<UIButton>() == null && (t.transform.parent == null || t.transform.parent.GetComponent<UIButton>() == null))
 					s.AppendLine("  text   " + t.name + ": " + t.Text.Replace("\n", " / "));
 			foreach (UIButton b in Live<UIButton>())
 				if (Shown(b) && !b.IsHidden())
