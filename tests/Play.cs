@@ -26,8 +26,9 @@ public static class Play
 		Directory.CreateDirectory(s_dir);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.Combine(s_dir, "prefs.txt"));
 		Environment.SetEnvironmentVariable("SAVE_SERVER_FILE", Path.Combine(s_dir, "saves.txt"));
-		Environment.SetEnvironmentVariable("SAVE_SERVER_PORT", "18765");
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "savegames.example=127.0.0.1:18765");
+		string port = Environment.GetEnvironmentVariable("TEST_SAVE_SERVER_PORT") ?? "18765";
+		Environment.SetEnvironmentVariable("SAVE_SERVER_PORT", port);
+		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "savegames.example=127.0.0.1:" + port);
 		Engine.Out = TextWriter.Null;
 		GameHost.Boot();
 	}
