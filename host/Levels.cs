@@ -8,7 +8,8 @@
 // (a fire wall chases the player). The last level of a star has no next level.
 //
 // The floor's top is y = 0; the player's box is 1.2 tall, so he stands at y = 0.6. Hazards hang above the walkway
-// (a jump under one kills), so holding right walks a level from its spawn point to its LevelEnd.
+// (a jump under one kills), so in LevelA..LevelC, their inferno variants and LevelE holding right walks from the
+// spawn point over every piece of scrap to the LevelEnd.
 using System.Collections.Generic;
 using UnityEngine;
 using B = Host.Build;
@@ -170,14 +171,14 @@ namespace Host
 
 			Solid("Floor", -7.0f, 66.0f);
 			Solid("Floor2", 68.0f, 161.0f);
-			Parts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			Parts.Block("WallRight", null, new Vector3(160.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallRight", null, new Vector3(160.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
 
 			int scrap = 0;
 
 			// a world object to touch
 			GameObject switchLight = B.Obj("SwitchLight", null, new Vector3(3.0f, 4.5f, 0.0f));
-			GameObject switchObject = Parts.Block("Switch", null, new Vector3(3.0f, 3.2f, 0.0f), new Vector3(1.2f, 1.2f, 1.2f), false, true);
+			GameObject switchObject = LevelParts.Block("Switch", null, new Vector3(3.0f, 3.2f, 0.0f), new Vector3(1.2f, 1.2f, 1.2f), false, true);
 			Interactable interactable = switchObject.AddComponent<Interactable>();
 			interactable.m_AvailableForm = Interactable.eInteractableForm.All;
 			interactable.m_stateChangeListeners = new GameObject[] { switchLight };
@@ -185,36 +186,36 @@ namespace Host
 			Scrap(spec, ref scrap, new Vector3(5.0f, 0.6f, 0.0f));
 
 			// the camera pulls back while the player is in this zone, until CameraZoneOff turns the zone off
-			GameObject cameraZone = Parts.Block("CameraZone", null, new Vector3(9.0f, 3.0f, 0.0f), new Vector3(4.0f, 6.0f, 2.0f), false, false);
+			GameObject cameraZone = LevelParts.Block("CameraZone", null, new Vector3(9.0f, 3.0f, 0.0f), new Vector3(4.0f, 6.0f, 2.0f), false, false);
 			CameraTrigger cameraTrigger = cameraZone.AddComponent<CameraTrigger>();
-			cameraTrigger.m_newCameraSettings = Parts.Framing(12.0f, 3.0f);
+			cameraTrigger.m_newCameraSettings = LevelParts.Framing(12.0f, 3.0f);
 
 			Scrap(spec, ref scrap, new Vector3(12.0f, 0.6f, 0.0f));
 
-			GameObject gravity = Parts.Block("GravityField", null, new Vector3(15.0f, 2.5f, 0.0f), new Vector3(4.0f, 5.0f, 2.0f), false, true);
+			GameObject gravity = LevelParts.Block("GravityField", null, new Vector3(15.0f, 2.5f, 0.0f), new Vector3(4.0f, 5.0f, 2.0f), false, true);
 			GravityField gravityField = gravity.AddComponent<GravityField>();
 			gravityField.m_changeGravityTo = 40.0f;
 			gravityField.m_changeJumpHeightTo = 1.5f;
 
 			// over the walkway: a jump into it turns gravity off, the player drifts up, bounces off the BounceWall
 			// (a SpecialWall) above it and drifts back down out of it
-			GameObject antigravity = Parts.Block("AntigravityField", null, new Vector3(21.0f, 3.3f, 0.0f), new Vector3(4.0f, 3.4f, 2.0f), false, true);
+			GameObject antigravity = LevelParts.Block("AntigravityField", null, new Vector3(21.0f, 3.3f, 0.0f), new Vector3(4.0f, 3.4f, 2.0f), false, true);
 			antigravity.AddComponent<AntigravityField>();
-			GameObject bounceWall = Parts.Block("BounceWall", null, new Vector3(21.0f, 5.25f, 0.0f), new Vector3(5.0f, 0.5f, 4.0f), true, true);
+			GameObject bounceWall = LevelParts.Block("BounceWall", null, new Vector3(21.0f, 5.25f, 0.0f), new Vector3(5.0f, 0.5f, 4.0f), true, true);
 			bounceWall.AddComponent<SpecialWall>();
 
-			GameObject cameraZoneOff = Parts.Block("CameraZoneOff", null, new Vector3(24.0f, 2.0f, 0.0f), new Vector3(1.0f, 4.0f, 2.0f), false, false);
+			GameObject cameraZoneOff = LevelParts.Block("CameraZoneOff", null, new Vector3(24.0f, 2.0f, 0.0f), new Vector3(1.0f, 4.0f, 2.0f), false, false);
 			cameraZoneOff.AddComponent<TriggerDisableCameraTrigger>().m_DisableThisTrigger = cameraTrigger;
 
 			Scrap(spec, ref scrap, new Vector3(26.0f, 0.6f, 0.0f));
 			Checkpoint("Checkpoint1", 29.0f);
 
 			// pushes up, into the ceiling that takes the speed out of a bounce
-			GameObject push = Parts.Block("PushField", null, new Vector3(34.0f, 2.0f, 0.0f), new Vector3(2.0f, 4.0f, 2.0f), false, true);
+			GameObject push = LevelParts.Block("PushField", null, new Vector3(34.0f, 2.0f, 0.0f), new Vector3(2.0f, 4.0f, 2.0f), false, true);
 			PushField pushField = push.AddComponent<PushField>();
 			pushField.m_pushAmount = 2.0f;
 			pushField.m_soundEffects = new PushField.SoundEffects();
-			pushField.m_soundEffects.m_whileEncompassed = Parts.Sound("Push Sound", push);
+			pushField.m_soundEffects.m_whileEncompassed = LevelParts.Sound("Push Sound", push);
 			DampeningWall(new Vector3(34.0f, 6.25f, 0.0f), new Vector3(4.0f, 0.5f, 2.0f));
 
 			PlaceRepulsor(new Vector3(40.0f, 1.0f, 0.0f), 1.5f);
@@ -222,25 +223,25 @@ namespace Host
 			Scrap(spec, ref scrap, new Vector3(51.0f, 0.6f, 0.0f));
 
 			GameObject warpExit = B.Obj("WarpExit", null, new Vector3(60.0f, 0.7f, 0.0f));
-			GameObject warp = Parts.Block("Warp", null, new Vector3(54.0f, 1.0f, 0.0f), new Vector3(1.0f, 2.0f, 2.0f), false, true);
+			GameObject warp = LevelParts.Block("Warp", null, new Vector3(54.0f, 1.0f, 0.0f), new Vector3(1.0f, 2.0f, 2.0f), false, true);
 			warp.AddComponent<Warp>().m_warpExit = warpExit.transform;
 
 			Scrap(spec, ref scrap, new Vector3(62.0f, 0.6f, 0.0f));
 			PlaceLift(67.0f);
 			PlaceLauncher(74.0f);
 			// an upright pane just past the launcher: the launch throws the player up along it fast enough to break it
-			Parts.GlassPane("Glass", null, new Vector3(74.9f, 3.0f, 0.0f), new Vector3(0.3f, 6.0f, 2.0f));
+			LevelParts.GlassPane("Glass", null, new Vector3(74.9f, 3.0f, 0.0f), new Vector3(0.3f, 6.0f, 2.0f));
 
 			Scrap(spec, ref scrap, new Vector3(88.0f, 0.6f, 0.0f));
 			Scrap(spec, ref scrap, new Vector3(90.0f, 0.6f, 0.0f));
 
 			HazardBeam(new Vector3(97.0f, 2.6f, 0.0f), new Vector3(101.0f, 2.6f, 0.0f));
-			GameObject fireWall = Parts.Hazard("FireWall", null, new Vector3(105.0f, 2.8f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f));
+			GameObject fireWall = LevelParts.Hazard("FireWall", null, new Vector3(105.0f, 2.8f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f));
 			fireWall.AddComponent<PulsatingFireWall>();
-			Parts.Hazard("Spikes", null, new Vector3(109.0f, 2.7f, 0.0f), new Vector3(1.5f, 0.6f, 2.0f));
+			LevelParts.Hazard("Spikes", null, new Vector3(109.0f, 2.7f, 0.0f), new Vector3(1.5f, 0.6f, 2.0f));
 			Checkpoint("Checkpoint2", 112.0f);
 
-			GameObject spinner = Parts.Block("Spinner", null, new Vector3(113.0f, 5.0f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f), true, true);
+			GameObject spinner = LevelParts.Block("Spinner", null, new Vector3(113.0f, 5.0f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f), true, true);
 			RotatingPlatform rotating = spinner.AddComponent<RotatingPlatform>();
 			rotating.m_speed = 20.0f;
 			rotating.m_axis = new Vector3(0.0f, 0.0f, 1.0f);
@@ -248,7 +249,7 @@ namespace Host
 			rotating.m_endAngles = new Vector3(0.0f, 0.0f, 60.0f);
 
 			// a crate floating above the walkway: a jump under it knocks it up
-			GameObject crate = Parts.Block("Crate", null, new Vector3(117.0f, 2.4f, 0.0f), new Vector3(0.8f, 0.8f, 0.8f), true, true);
+			GameObject crate = LevelParts.Block("Crate", null, new Vector3(117.0f, 2.4f, 0.0f), new Vector3(0.8f, 0.8f, 0.8f), true, true);
 			Rigidbody crateBody = crate.AddComponent<Rigidbody>();
 			crateBody.mass = 2.0f;
 			PhysicsFloater floater = crate.AddComponent<PhysicsFloater>();
@@ -278,19 +279,19 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 56.0f);
-			Parts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			Parts.Block("WallRight", null, new Vector3(55.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallRight", null, new Vector3(55.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
 
 			int scrap = 0;
 			for (int i = 0; i < spec.m_scrap.Length; ++i)
 				Scrap(spec, ref scrap, new Vector3(4.0f + 6.0f * i, 0.6f, 0.0f));
 
 			Checkpoint("Checkpoint1", 25.0f);
-			Parts.Hazard("Spikes", null, new Vector3(31.0f, 2.7f, 0.0f), new Vector3(2.0f, 0.6f, 2.0f));
-			Parts.GlassPane("Glass", null, new Vector3(38.0f, 2.4f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f));
+			LevelParts.Hazard("Spikes", null, new Vector3(31.0f, 2.7f, 0.0f), new Vector3(2.0f, 0.6f, 2.0f));
+			LevelParts.GlassPane("Glass", null, new Vector3(38.0f, 2.4f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f));
 			if (spec.m_hell)
 			{
-				GameObject fireWall = Parts.Hazard("FireWall", null, new Vector3(44.0f, 2.8f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f));
+				GameObject fireWall = LevelParts.Hazard("FireWall", null, new Vector3(44.0f, 2.8f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f));
 				fireWall.AddComponent<PulsatingFireWall>();
 			}
 			End(spec, 50.0f, spawn, null);
@@ -302,8 +303,8 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 71.0f);
-			Parts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			Parts.Block("WallRight", null, new Vector3(70.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallRight", null, new Vector3(70.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
 
 			int scrap = 0;
 			for (int i = 0; i < spec.m_scrap.Length; ++i)
@@ -330,7 +331,7 @@ namespace Host
 			for (int i = 0; i < 3; ++i)
 			{
 				GameObject segment = B.Obj("Segment" + (i + 1), root, new Vector3(6.0f * i, 0.0f, 0.0f));
-				Parts.Block("Floor", segment, new Vector3(0.0f, -0.5f, 0.0f), new Vector3(6.0f, 1.0f, 4.0f), true, true);
+				LevelParts.Block("Floor", segment, new Vector3(0.0f, -0.5f, 0.0f), new Vector3(6.0f, 1.0f, 4.0f), true, true);
 				treadmill.m_meshPairArray[i] = segment;
 			}
 
@@ -342,13 +343,13 @@ namespace Host
 				switch (i % 3)
 				{
 				case 0:
-					Parts.Block("Crate", obstacle, new Vector3(0.0f, 0.5f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f), true, true);
+					LevelParts.Block("Crate", obstacle, new Vector3(0.0f, 0.5f, 0.0f), new Vector3(1.0f, 1.0f, 2.0f), true, true);
 					break;
 				case 1:
-					Parts.Hazard("Flames", obstacle, new Vector3(0.0f, 0.4f, 0.0f), new Vector3(1.0f, 0.8f, 2.0f));
+					LevelParts.Hazard("Flames", obstacle, new Vector3(0.0f, 0.4f, 0.0f), new Vector3(1.0f, 0.8f, 2.0f));
 					break;
 				default:
-					Parts.GlassPane("Glass", obstacle, new Vector3(0.0f, 0.6f, 0.0f), new Vector3(0.5f, 1.2f, 2.0f));
+					LevelParts.GlassPane("Glass", obstacle, new Vector3(0.0f, 0.6f, 0.0f), new Vector3(0.5f, 1.2f, 2.0f));
 					break;
 				}
 				treadmill.m_allPossibleObstacles[i] = obstacle;
@@ -367,8 +368,8 @@ namespace Host
 			end.transform.localPosition = new Vector3(-90.0f, -30.0f, 0.0f);
 			treadmill.m_levelEnd = end.gameObject;
 
-			Parts.Block("FrontWall", null, new Vector3(4.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, false);
-			Parts.Hazard("Pit", null, new Vector3(0.0f, -10.0f, 0.0f), new Vector3(80.0f, 4.0f, 4.0f));
+			LevelParts.Block("FrontWall", null, new Vector3(4.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, false);
+			LevelParts.Hazard("Pit", null, new Vector3(0.0f, -10.0f, 0.0f), new Vector3(80.0f, 4.0f, 4.0f));
 			Checkpoint("Checkpoint1", -1.5f);
 		}
 
@@ -378,10 +379,10 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 81.0f);
-			Parts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			Parts.Block("WallRight", null, new Vector3(80.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallRight", null, new Vector3(80.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
 
-			GameObject fireWall = Parts.Hazard("FireWall", null, new Vector3(-90.0f, 4.0f, 0.0f), new Vector3(2.0f, 8.0f, 4.0f));
+			GameObject fireWall = LevelParts.Hazard("FireWall", null, new Vector3(-90.0f, 4.0f, 0.0f), new Vector3(2.0f, 8.0f, 4.0f));
 			fireWall.AddComponent<MovingFireWall>().m_direction = MovingFireWall.EFireWallDirection.LeftToRight;
 
 			int scrap = 0;
@@ -390,7 +391,7 @@ namespace Host
 				Scrap(spec, ref scrap, new Vector3(xs[i % xs.Length] + 2.0f * (i / xs.Length), 0.6f, 0.0f));
 
 			Checkpoint("Checkpoint1", 40.0f);
-			Parts.GlassPane("Glass", null, new Vector3(56.0f, 2.4f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f));
+			LevelParts.GlassPane("Glass", null, new Vector3(56.0f, 2.4f, 0.0f), new Vector3(3.0f, 0.3f, 2.0f));
 			End(spec, 75.0f, spawn, null);
 		}
 
@@ -415,7 +416,7 @@ namespace Host
 			cameraObject.AddComponent<Camera>();
 			cameraObject.AddComponent<AudioListener>();
 			CameraScrolling scrolling = cameraObject.AddComponent<CameraScrolling>();
-			scrolling.m_cameraSettings = Parts.Framing(9.0f, 1.5f);
+			scrolling.m_cameraSettings = LevelParts.Framing(9.0f, 1.5f);
 			scrolling.m_useIntroCamera = true;
 			scrolling.m_timeOnIntroCamera = 1.5f;
 			scrolling.m_useOutroCamera = true;
@@ -432,7 +433,7 @@ namespace Host
 		// A floor from x0 to x1, its top at y = 0.
 		static GameObject Solid(string name, float x0, float x1)
 		{
-			return Parts.Block(name, null, new Vector3((x0 + x1) * 0.5f, -0.5f, 0.0f), new Vector3(x1 - x0, 1.0f, 4.0f), true, true);
+			return LevelParts.Block(name, null, new Vector3((x0 + x1) * 0.5f, -0.5f, 0.0f), new Vector3(x1 - x0, 1.0f, 4.0f), true, true);
 		}
 
 		// The next piece of the level's scrap (its value from the spec), named Scrap1, Scrap2, ...
@@ -440,7 +441,7 @@ namespace Host
 		{
 			int value = spec.m_scrap[index];
 			++index;
-			return Parts.Scrap("Scrap" + index, null, position, value, spec.m_hell);
+			return LevelParts.Scrap("Scrap" + index, null, position, value, spec.m_hell);
 		}
 
 		static SetCheckpoint Checkpoint(string name, float x)
@@ -471,7 +472,7 @@ namespace Host
 			end.m_isThisAHellLevel = spec.m_hell;
 			end.m_levelEndBadge = badge;
 			end.m_soundEffects = new LevelEnd.SoundEffects();
-			end.m_soundEffects.m_levelEndNoise = Parts.Sound("End Sound", go);
+			end.m_soundEffects.m_levelEndNoise = LevelParts.Sound("End Sound", go);
 			return end;
 		}
 
@@ -489,7 +490,7 @@ namespace Host
 			VelocityDampeningWall wall = go.AddComponent<VelocityDampeningWall>();
 			wall.m_dampeningAmount = 0.8f;
 			wall.m_soundEffects = new VelocityDampeningWall.SoundEffects();
-			wall.m_soundEffects.m_wallHitNoise = Parts.Sound("Hit Sound", go);
+			wall.m_soundEffects.m_wallHitNoise = LevelParts.Sound("Hit Sound", go);
 		}
 
 		// An orb that pushes the player away from its centre while he is inside its field.
@@ -505,7 +506,7 @@ namespace Host
 			Repulsor repulsor = field.AddComponent<Repulsor>();
 			repulsor.m_maxRepulseForce = 2.0f;
 			repulsor.m_soundEffects = new Repulsor.SoundEffects();
-			repulsor.m_soundEffects.m_whileEncompassed = Parts.Sound("Hum", orb);
+			repulsor.m_soundEffects.m_whileEncompassed = LevelParts.Sound("Hum", orb);
 		}
 
 		// A sticky strand between two anchors at walking height.
@@ -525,14 +526,14 @@ namespace Host
 		{
 			GameObject top = B.Obj("LiftTop", null, new Vector3(x, -0.03f, 0.0f));
 			GameObject bottom = B.Obj("LiftBottom", null, new Vector3(x, -1.15f, 0.0f));
-			GameObject lift = Parts.Block("Lift", null, top.transform.position, new Vector3(2.0f, 0.3f, 4.0f), true, true);
+			GameObject lift = LevelParts.Block("Lift", null, top.transform.position, new Vector3(2.0f, 0.3f, 4.0f), true, true);
 			MovingPlatform platform = lift.AddComponent<MovingPlatform>();
 			platform.m_startPosition = top.transform;
 			platform.m_endPosition = bottom.transform;
 			platform.m_smoothing = 2.0f;
 			platform.m_closenessToTurnaround = 0.1f;
 			platform.m_waitFor = 1.0f;
-			Parts.Block("LiftShaft", null, new Vector3(x, -2.0f, 0.0f), new Vector3(2.0f, 1.0f, 4.0f), true, true);
+			LevelParts.Block("LiftShaft", null, new Vector3(x, -2.0f, 0.0f), new Vector3(2.0f, 1.0f, 4.0f), true, true);
 		}
 
 		// Launches the player up and to the right (its trigger is turned 30 degrees).
@@ -550,7 +551,7 @@ namespace Host
 			Launcher launch = trigger.AddComponent<Launcher>();
 			launch.m_pushPower = 16.0f;
 			launch.m_soundEffects = new Launcher.SoundEffects();
-			launch.m_soundEffects.m_whileEncompassed = Parts.Sound("Launch Sound", launcher);
+			launch.m_soundEffects.m_whileEncompassed = LevelParts.Sound("Launch Sound", launcher);
 		}
 
 		// Two emitters facing each other with a deadly beam between them (HazardGenerator fits the beam).
@@ -577,19 +578,19 @@ namespace Host
 			mesh.AddComponent<MeshRenderer>();
 			EndCollectable end = go.AddComponent<EndCollectable>();
 			end.m_soundEffects = new EndCollectable.SoundEffects();
-			end.m_soundEffects.m_collectNoise = Parts.Sound("Collect Sound", go);
+			end.m_soundEffects.m_collectNoise = LevelParts.Sound("Collect Sound", go);
 		}
 
 		// The music on the beat, the sounds and the visual upkeep, above the walkway from x0 on.
 		static void SoundAndUpkeepBay(float x0)
 		{
 			// plays its sounds when the player enters, stays and leaves
-			GameObject zone = Parts.Block("SoundZone", null, new Vector3(x0 + 1.0f, 2.0f, 0.0f), new Vector3(2.0f, 4.0f, 2.0f), false, false);
+			GameObject zone = LevelParts.Block("SoundZone", null, new Vector3(x0 + 1.0f, 2.0f, 0.0f), new Vector3(2.0f, 4.0f, 2.0f), false, false);
 			zone.AddComponent<AudioSource>();
 			Sound_Trigger soundTrigger = zone.AddComponent<Sound_Trigger>();
-			soundTrigger.m_On_Enter = Parts.Group("Enter", AudioGroup.EClipPickerType.kClipPickerType_Random, 2);
-			soundTrigger.m_On_Exit = Parts.Group("Exit", AudioGroup.EClipPickerType.kClipPickerType_Sequence, 2);
-			soundTrigger.m_On_Stay = Parts.Group("Stay", AudioGroup.EClipPickerType.kClipPickerType_Shuffle, 3);
+			soundTrigger.m_On_Enter = LevelParts.Group("Enter", AudioGroup.EClipPickerType.kClipPickerType_Random, 2);
+			soundTrigger.m_On_Exit = LevelParts.Group("Exit", AudioGroup.EClipPickerType.kClipPickerType_Sequence, 2);
+			soundTrigger.m_On_Stay = LevelParts.Group("Stay", AudioGroup.EClipPickerType.kClipPickerType_Shuffle, 3);
 			soundTrigger.Is_One_Shot_On_Stay = true;
 			Random_Volume_Pitch randomVolume = zone.GetComponent<Random_Volume_Pitch>();
 			randomVolume.audioVolumeRandomness = 0.1f;
@@ -651,7 +652,7 @@ namespace Host
 			// effects on only while seen
 			GameObject sparks = Decor("Sparks", new Vector3(x0 + 15.0f, 4.0f, 0.0f));
 			B.Obj("SparkEmitter", sparks).AddComponent<ParticleEmitter>();
-			Parts.Sound("Spark Sound", sparks);
+			LevelParts.Sound("Spark Sound", sparks);
 			sparks.AddComponent<EasyDisabler>();
 
 			// a sprite-sheet animation stepped while seen
@@ -714,7 +715,7 @@ namespace Host
 	}
 
 	// Small builders for the level content and the player prefab.
-	public static class Parts
+	public static class LevelParts
 	{
 		// An object at center scaled to size (its box collider and its renderer's box are that size):
 		// solid or a trigger, visible (a MeshRenderer) or not.

@@ -44,14 +44,14 @@ namespace Host
 
 			GameObject sounds = B.Obj("Sounds", player);
 			hermes.m_soundEffects = new HermesController.SoundEffects();
-			hermes.m_soundEffects.m_introNoise = Parts.Sound("Intro", sounds);
-			hermes.m_soundEffects.m_playerDeath = Parts.Sound("Death", sounds);
-			hermes.m_soundEffects.m_playerJump = Parts.Sound("Jump", sounds);
-			hermes.m_soundEffects.m_playerLand = Parts.Sound("Land", sounds);
-			hermes.m_soundEffects.m_playerBounceOffWall = Parts.Sound("Bounce", sounds);
-			hermes.m_soundEffects.m_playerTurnOnGravity = Parts.Sound("Gravity On", sounds);
-			hermes.m_soundEffects.m_playerTurnOffGravity = Parts.Sound("Gravity Off", sounds);
-			hermes.m_soundEffects.m_footstepSound = Parts.Sound("Footstep", sounds);
+			hermes.m_soundEffects.m_introNoise = LevelParts.Sound("Intro", sounds);
+			hermes.m_soundEffects.m_playerDeath = LevelParts.Sound("Death", sounds);
+			hermes.m_soundEffects.m_playerJump = LevelParts.Sound("Jump", sounds);
+			hermes.m_soundEffects.m_playerLand = LevelParts.Sound("Land", sounds);
+			hermes.m_soundEffects.m_playerBounceOffWall = LevelParts.Sound("Bounce", sounds);
+			hermes.m_soundEffects.m_playerTurnOnGravity = LevelParts.Sound("Gravity On", sounds);
+			hermes.m_soundEffects.m_playerTurnOffGravity = LevelParts.Sound("Gravity Off", sounds);
+			hermes.m_soundEffects.m_footstepSound = LevelParts.Sound("Footstep", sounds);
 
 			// power-up effects: switched on and off (SetActiveRecursively) by the power-ups, off to start
 			hermes.m_magnetEffect = Effect("Magnet Effect", player);

@@ -42,6 +42,19 @@ public static class Play
 		return output;
 	}
 
+	// Boots to the title, then loads a level through the game's own Game.LoadLevel, as the level select does,
+	// and runs the frames until the player has control.
+	public static void InLevel(string level, bool fresh = true)
+	{
+		if (fresh)
+			Fresh();
+		else
+			Restart();
+		Do("frames 300");
+		Game.Instance().LoadLevel(level);
+		Do("frames 120");
+	}
+
 	public static string Screen()
 	{
 		return GameHost.Run("screen");

@@ -14,7 +14,7 @@ public class OpenFeintFacade
 	public void Init(string appName, string productKey, string productSecret, string clientAppID, int flags)
 	{
 		m_initialized = true;
-		Engine.Out.WriteLine("OpenFeint: initialized for " + appName + ", user logged in");
+		Engine.Out.WriteLine("OpenFeint: initialized, user logged in");
 	}
 
 	public bool isInitialized()
