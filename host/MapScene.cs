@@ -58,6 +58,8 @@ namespace Host
 			home.m_stars = new[] { planet1 };
 			north.m_stars = new[] { planet2 };
 			rim.m_stars = new[] { planet3 };
+			// sends the best-time and least-deaths totals to the global leaderboards once every level is beaten
+			B.Child<GlobalLeaderboardUpdater>("GlobalLeaderboardUpdater", null).m_allPlanetsInGame = new[] { planet1, planet2, planet3 };
 
 			LevelSelectScreen levelSelect = MakeLevelSelect(ui);
 

@@ -305,8 +305,8 @@ public class GalaxySelectScrapTotals : MonoBehaviour
 	
 	public void OnScrapTotalButtonHit()
 	{
-		int normalScrap = PlayerPrefs.GetInt( "TotalValueOfFlamingCollectablesSecured", 0 );
-		int infermalScrap = PlayerPrefs.GetInt( "TotalValueOfCollectablesSecured", 0 );
+		int normalScrap = PlayerPrefs.GetInt( "TotalValueOfCollectablesSecured", 0 );
+		int infermalScrap = PlayerPrefs.GetInt( "TotalValueOfFlamingCollectablesSecured", 0 );
 		
 		GenericDialogBox.ButtonLayout layoutType = GenericDialogBox.ButtonLayout.SingleSmall;
 		
