@@ -72,16 +72,19 @@ namespace Host
 			StoreScreen store = root.AddComponent<StoreScreen>();
 
 			store.m_purchaseLevelPack = B.Caption("Levels", B.Obj("Levels Spot", root, new Vector3(-250.0f, 40.0f, 0.0f)), store, "OnLevelPurchaseHit", "Full Game");
-			store.m_levelPackPurchaseStatusText = B.Text("Levels Status", store.m_purchaseLevelPack.m_button.gameObject, "");
-			store.m_fullGameSpacebucksCost = B.Text("Levels Cost", store.m_purchaseLevelPack.m_button.gameObject, "");
+			GameObject labels = Labels(store.m_purchaseLevelPack.m_button);
+			store.m_levelPackPurchaseStatusText = B.Text("Levels Status", labels, "");
+			store.m_fullGameSpacebucksCost = B.Text("Levels Cost", labels, "");
 
 			store.m_purchaseInfernoPack = B.Caption("Inferno", B.Obj("Inferno Spot", root, new Vector3(0.0f, 40.0f, 0.0f)), store, "OnInfernoPurchaseHit", "Inferno Pack");
-			store.m_infernoPurchaseStatusText = B.Text("Inferno Status", store.m_purchaseInfernoPack.m_button.gameObject, "");
-			Cost("Inferno Cost", store.m_purchaseInfernoPack.m_button.gameObject, PurchaseManager.GameChunk.eInfernoPack);
+			labels = Labels(store.m_purchaseInfernoPack.m_button);
+			store.m_infernoPurchaseStatusText = B.Text("Inferno Status", labels, "");
+			Cost("Inferno Cost", labels, PurchaseManager.GameChunk.eInfernoPack);
 
 			store.m_purchaseOuterRimPack = B.Caption("OuterRim", B.Obj("OuterRim Spot", root, new Vector3(250.0f, 40.0f, 0.0f)), store, "OnOuterRimPurchaseHit", "Outer Rim Pack");
-			store.m_outerRimPurchaseStatusText = B.Text("OuterRim Status", store.m_purchaseOuterRimPack.m_button.gameObject, "");
-			Cost("OuterRim Cost", store.m_purchaseOuterRimPack.m_button.gameObject, PurchaseManager.GameChunk.eOuterRimPack);
+			labels = Labels(store.m_purchaseOuterRimPack.m_button);
+			store.m_outerRimPurchaseStatusText = B.Text("OuterRim Status", labels, "");
+			Cost("OuterRim Cost", labels, PurchaseManager.GameChunk.eOuterRimPack);
 
 			store.m_boostButtons = new UIButton[] {
 				Boost(root, store, "Invincibility", "OnInvincibilityPurchaseHit", "Invincibility", PurchaseManager.GameChunk.eInvincibility, out store.m_invincibleQuantity),
@@ -107,15 +110,21 @@ namespace Host
 		static UIButton Boost(GameObject root, StoreScreen store, string name, string method, string caption, PurchaseManager.GameChunk chunk)
 		{
 			UIButton button = B.Caption(name, B.Obj(name + " Spot", root), store, method, caption).m_button;
-			Cost(name + " Cost", button.gameObject, chunk);
+			Cost(name + " Cost", Labels(button), chunk);
 			return button;
 		}
 
 		static UIButton Boost(GameObject root, StoreScreen store, string name, string method, string caption, PurchaseManager.GameChunk chunk, out SpriteText count)
 		{
 			UIButton button = Boost(root, store, name, method, caption, chunk);
-			count = B.Text(name + " Owned", button.gameObject, "x0");
+			count = B.Text(name + " Owned", button.transform.Find(name + " Labels").gameObject, "x0");
 			return button;
+		}
+
+		// The texts printed on a pack or boost button, held by a child of it: they show and hide with the button.
+		static GameObject Labels(UIButton button)
+		{
+			return B.Obj(button.name + " Labels", button.gameObject);
 		}
 
 		// The Space Bucks price printed on a pack or boost (the normal pack's price is set by the store itself).

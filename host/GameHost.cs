@@ -74,10 +74,11 @@ namespace Host
 			"  frames N             run N frames (30 a second)\n" +
 			"  screen               the top screen, every shown text and button\n" +
 			"  tap NAME             tap a shown button (its object name or its caption)\n" +
-			"  hold INPUT SECONDS   hold left, right, jump, inertia or tilt (tilt SECONDS X for the tilt)\n" +
+			"  hold INPUT SECONDS   hold left, right, jump, inertia, tilt (tilt SECONDS X: X > 0 right), or a finger\n" +
+			"                       on a shown button (Left, Right, Jump, Inertia); several at once: right+jump\n" +
 			"  touch X Y [SECONDS]  touch the screen at a point\n" +
 			"  back                 the device's back key\n" +
-			"  where                level, player position, scrap, time\n" +
+			"  where                level, player and camera position, scrap, deaths, time\n" +
 			"  prefs                saved progress\n" +
 			"  quit                 end the program";
 
@@ -178,24 +179,57 @@ namespace Host
 				Engine.Frame();
 		}
 
-		static bool Hold(string input, float seconds, float tilt)
+		// Holds one input or several at once ("right+jump"): a key, the tilt, or a shown button's name, which a finger
+		// holds down (the button is pressed, as EZ GUI shows it under a finger, and the touch is on the screen at it).
+		static bool Hold(string inputs, float seconds, float tilt)
 		{
 			int frames = Math.Max(1, (int)Math.Round(seconds / Engine.FixedStep));
-			Action<bool> set;
+			List<Action<bool>> sets = new List<Action<bool>>();
+			List<Vector2> fingers = new List<Vector2>();
+			foreach (string input in inputs.Split('+'))
+			{
+				Action<bool> set = HoldInput(input, tilt, fingers);
+				if (set == null)
+					return false;
+				sets.Add(set);
+			}
+			foreach (Action<bool> set in sets)
+				set(true);
+			Touches(fingers, TouchPhase.Began);
+			RunFrames(1);
+			Touches(fingers, TouchPhase.Stationary);
+			RunFrames(frames - 1);
+			foreach (Action<bool> set in sets)
+				set(false);
+			Touches(fingers, TouchPhase.Ended);
+			RunFrames(1);
+			Input.SetTouches();
+			return true;
+		}
+
+		static Action<bool> HoldInput(string input, float tilt, List<Vector2> fingers)
+		{
 			switch (input)
 			{
-			case "left": set = on => Input.SetAxis("Horizontal", on ? -1.0f : 0.0f); break;
-			case "right": set = on => Input.SetAxis("Horizontal", on ? 1.0f : 0.0f); break;
-			case "jump": set = on => Input.SetButton("Jump", on); break;
-			case "inertia": set = on => Input.SetButton("Inertia", on); break;
-			case "tilt": set = on => Input.SetAcceleration(on ? new Vector3(tilt, 0.0f, -1.0f) : new Vector3(0.0f, 0.0f, -1.0f)); break;
-			default: return false;
+			case "left": return on => Input.SetAxis("Horizontal", on ? -1.0f : 0.0f);
+			case "right": return on => Input.SetAxis("Horizontal", on ? 1.0f : 0.0f);
+			case "jump": return on => Input.SetButton("Jump", on);
+			case "inertia": return on => Input.SetButton("Inertia", on);
+			// the phone held up in landscape (gravity along its -x), turned like a wheel: X > 0 to the right, < 0 to the left
+			case "tilt": return on => Input.SetAcceleration(new Vector3(-1.0f, on ? -tilt : 0.0f, 0.0f));
 			}
-			set(true);
-			RunFrames(frames);
-			set(false);
-			RunFrames(1);
-			return true;
+			UIButton button = Live<UIButton>().FirstOrDefault(b => b.name == input && Shown(b) && !b.IsHidden() && b.controlIsEnabled);
+			if (button == null)
+				return null;
+			Vector3 at = Game.Instance().GetUIScreenManager().GetGUICamera().WorldToScreenPoint(button.transform.position);
+			fingers.Add(new Vector2(at.x, at.y));
+			return on => button.SetControlState(on ? UIButton.CONTROL_STATE.ACTIVE : UIButton.CONTROL_STATE.NORMAL);
+		}
+
+		static void Touches(List<Vector2> fingers, TouchPhase phase)
+		{
+			if (fingers.Count > 0)
+				Input.SetTouches(fingers.Select((p, i) => new Touch(i, p, phase)).ToArray());
 		}
 
 		static bool Shown(MonoBehaviour b)
@@ -252,7 +286,7 @@ namespace Host
 			UIScreen top = Game.Instance().GetUIScreenManager().GetTopScreen();
 			s.AppendLine("screen: " + (top != null ? top.GetType().Name : "(none)") + "  [" + Application.loadedLevelName + "]");
 			foreach (SpriteText t in Live<SpriteText>())
-				if (Shown(t) && !t.IsHidden() && !string.IsNullOrEmpty(t.Text) && t.GetComponent<UIButton>() == null && (t.transform.parent == null || t.transform.parent.GetComponent<UIButton>() == null))
+				if (Shown(t) && !t.IsHidden() && t.color.a > 0.0f && !string.IsNullOrEmpty(t.Text) && t.GetComponent<UIButton>() == null && (t.transform.parent == null || t.transform.parent.GetComponent<UIButton>() == null))
 					s.AppendLine("  text   " + t.name + ": " + t.Text.Replace("\n", " / "));
 			foreach (UIButton b in Live<UIButton>())
 				if (Shown(b) && !b.IsHidden())
@@ -277,6 +311,12 @@ namespace Host
 			else
 			{
 				s.AppendLine("player: none");
+			}
+			Camera camera = Camera.main;
+			if (camera != null)
+			{
+				Vector3 c = camera.transform.position;
+				s.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "camera: {0:0.00} {1:0.00} {2:0.00}", c.x, c.y, c.z));
 			}
 			CollectablesManager scrap = game.GetCollectablesManager();
 			s.AppendLine("scrap: " + scrap.GetValueOfRecievedCollectables() + " of " + scrap.GetValueOfCollectables() + " (" + scrap.GetNumRecievedCollectables() + " of " + scrap.GetNumCollectables() + " pieces)");

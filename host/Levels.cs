@@ -422,10 +422,10 @@ namespace Host
 			scrolling.m_useOutroCamera = true;
 			scrolling.m_timeOnOutroCamera = 2.0f;
 
-			// the level's music: the Metronome keeps the beat from it
+			// the level's music: the Metronome keeps the beat from it (the blank track lasts a second: one measure at 240)
 			GameObject music = B.Obj("Music", null, spawnAt + new Vector3(0.0f, 8.0f, 0.0f));
 			music.AddComponent<AudioSource>().clip = B.Clip();
-			music.AddComponent<Metronome>().m_BeatsPerMinute = 120;
+			music.AddComponent<Metronome>().m_BeatsPerMinute = 240;
 
 			return spawn.transform;
 		}
@@ -667,7 +667,7 @@ namespace Host
 			GameObject burst = B.Obj("SparkBurst", null, new Vector3(x0 + 19.0f, 4.0f, 0.0f));
 			GameObject burstParticles = B.Obj("Burst", burst);
 			burstParticles.AddComponent<ParticleEmitter>().emit = false;
-			burstParticles.AddComponent<ParticleAnimator>();
+			burstParticles.AddComponent<ParticleAnimator>().autodestruct = true;
 			burst.AddComponent<AutoDestructingParticleSystem>();
 
 			// junk that scales in, sits, and scales out

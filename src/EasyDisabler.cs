@@ -28,9 +28,8 @@ public class EasyDisabler : MonoBehaviour {
 	void
 	EnableStuff(bool enable)
 	{
-		// Searched again on every call, because deactivating a child can change what
-		// GetComponentsInChildren finds.
-		ParticleEmitter[] allEffects = GetComponentsInChildren<ParticleEmitter>();
+		// Searched again on every call, inactive children included, since this turns them off.
+		ParticleEmitter[] allEffects = GetComponentsInChildren<ParticleEmitter>(true);
 		
 		for(int i = 0; i < allEffects.Length; ++i)
 		{
@@ -38,7 +37,7 @@ public class EasyDisabler : MonoBehaviour {
 			allEffects[i].gameObject.active = enable;
 		}
 
-		AudioPackage[] allAudio = GetComponentsInChildren<AudioPackage>();
+		AudioPackage[] allAudio = GetComponentsInChildren<AudioPackage>(true);
 
 		for(int i = 0; i < allAudio.Length; ++i)
 		{

@@ -179,6 +179,7 @@ public class SaveToWeb : MonoBehaviour {
                     }
                     
                     Game.Instance().GetInventoryManager().Deserialize(inventoryData);                    
+                    Game.Instance().GetInventoryManager().SaveToPlayerPrefs();
                     Debug.Log("Consumable serialized " + inventoryData);
                 }
                 else

@@ -131,6 +131,7 @@ public static class SaveServer
 		string device = parts[0] + "," + parts[1];
 		lock (s_lock)
 		{
+			Load(); // the file is the store: what it holds now (emptied when it is deleted) is what the server has
 			switch (parts[2])
 			{
 				case "0":

@@ -316,8 +316,11 @@ namespace UnityEngine
 	public sealed class ParticleAnimator : Component
 	{
 		Vector3 m_force = Vector3.zero;
+		bool m_autodestruct;
 
 		public Vector3 force { get { return m_force; } set { m_force = value; } }
+		// Set in the editor: World.EndOfFrame destroys the object once its emitter is off and has no particles left.
+		public bool autodestruct { get { return m_autodestruct; } set { m_autodestruct = value; } }
 	}
 
 	public enum WrapMode

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's per-frame world work: physics messages, renderer visibility, audio clocks.
+// Stand-in for the Unity engine's per-frame world work: physics messages, renderer visibility, particle autodestruct, audio clocks.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -103,7 +103,7 @@ namespace UnityEngine
 			to.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
-		// Once a frame after LateUpdate: OnBecameVisible/Invisible for Camera.main, then audio clocks.
+		// Once a frame after LateUpdate: OnBecameVisible/Invisible for Camera.main, particle autodestruct, then audio clocks.
 		internal static void EndOfFrame()
 		{
 			Camera cam = Camera.main;
@@ -119,6 +119,13 @@ namespace UnityEngine
 				if (r != null && !seen.Contains(r)) r.gameObject.SendMessage("OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
 			foreach (Renderer r in seen)
 				if (r != null && !was.Contains(r)) r.gameObject.SendMessage("OnBecameVisible", SendMessageOptions.DontRequireReceiver);
+
+			foreach (Object o in Object.FindObjectsOfType(typeof(ParticleAnimator)))
+			{
+				ParticleAnimator p = o as ParticleAnimator;
+				ParticleEmitter e = p != null && p.autodestruct && p.gameObject.active ? p.GetComponent<ParticleEmitter>() : null;
+				if (e != null && !e.emit && e.particleCount == 0) Object.Destroy(p.gameObject);
+			}
 
 			// Sound plays in real time (not paused by timeScale).
 			float dt = Engine.FixedStep;
