@@ -181,7 +181,7 @@ public class Treadmill : MonoBehaviour
 
         if(m_obstacleSpawnTimer > m_curObstacleSpawnFrequency/2 && !m_levelEndPlaced && m_availableCollectables.Count > 0 && !m_placedCollectable)
         {
-            int index = UnityEngine.Random.Range(0, m_availableCollectables.Count - 1);
+            int index = UnityEngine.Random.Range(0, m_availableCollectables.Count);
             GameObject newCollectable = (GameObject)m_availableCollectables[index];
 
             newCollectable.transform.position = transform.position + kTranslationVector * m_RepositionDistance;
@@ -194,7 +194,7 @@ public class Treadmill : MonoBehaviour
 		{
 			m_obstacleSpawnTimer = 0;
 
-			int index = UnityEngine.Random.Range(0, m_availableObstacles.Count - 1);
+			int index = UnityEngine.Random.Range(0, m_availableObstacles.Count);
             GameObject newPlatform = (GameObject)m_availableObstacles[index];
 			
 			newPlatform.transform.position = transform.position + kTranslationVector*m_RepositionDistance;
