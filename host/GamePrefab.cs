@@ -96,30 +96,30 @@ namespace Host
 			hud.m_fadeOutSprite = Sized(B.Sprite("Fade", go), 800.0f, 480.0f);
 			hud.m_levelIntroText = Hidden(B.Text("Level Name", go, ""));
 
-			// the control layouts: a D-pad on either side, and tilt with jump/inertia buttons
+			// the control layouts: a D-pad on either side, a split one for tablets only, and tilt with jump/inertia buttons
 			GameObject controls = B.Obj("Controls", go);
 			hud.m_DPad = new GameScreen.DPad();
 			hud.m_DPad.m_controlsLayouts = new GameScreen.DPad.ControlsLayout[]
 			{
-				Layout(controls, hud, "Classic", true, true, true, false),
-				Layout(controls, hud, "Lefty", true, true, false, false),
-				Layout(controls, hud, "Split", true, true, false, false),
-				Layout(controls, hud, "Tilt", false, true, false, true),
+				Layout(controls, hud, "Classic", true, true, true, false, true),
+				Layout(controls, hud, "Lefty", true, true, false, false, true),
+				Layout(controls, hud, "Split", true, true, false, false, false),
+				Layout(controls, hud, "Tilt", false, true, false, true, true),
 			};
 
 			TouchPad(go);
 			return hud;
 		}
 
-		static GameScreen.DPad.ControlsLayout Layout(GameObject controls, GameScreen hud, string name, bool arrows, bool actions, bool isDefault, bool tilt)
+		static GameScreen.DPad.ControlsLayout Layout(GameObject controls, GameScreen hud, string name, bool arrows, bool actions, bool isDefault, bool tilt, bool onPhones)
 		{
 			GameObject parent = B.Obj(name + " Layout", controls);
 			GameScreen.DPad.ControlsLayout layout = new GameScreen.DPad.ControlsLayout();
 			layout.m_layoutName = name;
 			layout.m_usableOnPC = true;
-			layout.m_usableOnIPhone = true;
+			layout.m_usableOnIPhone = onPhones;
 			layout.m_usableOnIPad = true;
-			layout.m_usableOnAndroidPhone = true;
+			layout.m_usableOnAndroidPhone = onPhones;
 			layout.m_usableOnAndroidTablet = true;
 			layout.m_defaultPCLayout = isDefault;
 			layout.m_defaultIPhoneLayout = isDefault;
