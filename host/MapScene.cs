@@ -102,8 +102,6 @@ namespace Host
 				star.m_levelData[i].m_levelToLoad = levels[i];
 				star.m_levelData[i].m_hellLevelToLoad = hellLevels[i];
 			}
-			// No chunk of its own: a star belongs to the chunk of the galaxy that owns it.
-			star.m_gameChunk = PurchaseManager.GameChunk.eInvalidChunk;
 			star.m_starButton = MakeStarButton(name, ui, new Vector3(2.0f * worldNumber, -2.0f, 0.0f));
 			return star;
 		}

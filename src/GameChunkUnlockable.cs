@@ -2,11 +2,9 @@ using UnityEngine;
 
 // Something on the galaxy map that belongs to a purchasable part of the game (a GameChunk): it can
 // only be played once that chunk is bought. eInvalidChunk means free. A Galaxy names its chunk in
-// its own m_gameChunk; a Star names its chunk here, or else belongs to that of the galaxy that owns it.
+// its m_gameChunk; a Star belongs to that of the galaxy that owns it.
 public class GameChunkUnlockable : MonoBehaviour
 {
-	public PurchaseManager.GameChunk m_gameChunk = PurchaseManager.GameChunk.eInvalidChunk;
-
 	public bool IsPlayable()
 	{
 		PurchaseManager.GameChunk chunk = GetGameChunk();
@@ -34,12 +32,6 @@ public class GameChunkUnlockable : MonoBehaviour
 		{
 			return galaxy.m_gameChunk;
 		}
-		if (m_gameChunk != PurchaseManager.GameChunk.eInvalidChunk)
-		{
-			return m_gameChunk;
-		}
-
-		// a star without a chunk of its own belongs to its galaxy's
 		Star star = this as Star;
 		if (null != star)
 		{
