@@ -1,6 +1,7 @@
 // The "Framework/Game" prefab that Game.Instance() instantiates, built in code as the editor held it (blank art):
 // Game with its PlayerSpawnManager and UIScreenManager (whose own AudioSource is the UI audio source), the GUI camera,
-// the loading screen, OpenFeint's controller, and every screen and pop-up the UIScreenManager hands out.
+// the loading screen, OpenFeint's controller, and every screen and pop-up the UIScreenManager hands out but the
+// in-level HUD (each level holds its own: Levels).
 using UnityEngine;
 using B = Host.Build;
 
@@ -21,13 +22,10 @@ namespace Host
 			B.Child<OpenFeintControllerBasic>("OpenFeint", root);
 			LoadingScreen(root);
 
-			// the HUD wakes only once Game.Instance() has finished (its Awake asks Game.Instance() for the saved control scheme)
-			ui.m_gameScreen = GameScreen(root);
-			ui.m_gameScreen.gameObject.active = false;
-			root.AddComponent<WakeAfterGameMade>().m_sleepers = new GameObject[] { ui.m_gameScreen.gameObject };
-
 			ui.m_pauseScreen = PauseScreen(root);
+			// held inactive (its children are not): its Start would hide the HUD's D-pad, which only a level holds
 			ui.m_controllerLayoutScreen = ControllerLayoutScreen(root);
+			ui.m_controllerLayoutScreen.gameObject.active = false;
 			ui.m_genericDialogScreen = GenericDialogBox(root);
 			ui.m_feedbackDialogBox = FeedbackDialogBox(root);
 			ui.m_nonModalPopUp = NonModalPopUp(root);
@@ -54,108 +52,6 @@ namespace Host
 			loading.m_background = Sized(B.Sprite("Loading Background", loading.gameObject), 800.0f, 480.0f);
 			loading.m_image = Sized(B.Sprite("Loading Image", loading.gameObject), 128.0f, 128.0f);
 			loading.m_text = B.Text("Loading", loading.gameObject, "Loading...");
-		}
-
-		// ---- the in-level HUD ----
-
-		static GameScreen GameScreen(GameObject root)
-		{
-			GameScreen hud = B.Child<GameScreen>("Game Screen", root);
-			GameObject go = hud.gameObject;
-
-			UIPanel pausePanel = Panel("Pause Panel", go);
-			hud.m_pausePanel = pausePanel;
-			hud.m_pauseButton = B.Button("Pause", pausePanel.gameObject, hud, "OnPauseButtonHit");
-
-			UIPanel scrapPanel = Panel("Scrap Panel", go);
-			hud.m_scrapPanel = scrapPanel;
-			hud.m_scrapBackdrop = B.Sprite("Scrap Backdrop", scrapPanel.gameObject);
-			hud.m_scrapIcon = B.Sprite("Scrap Icon", scrapPanel.gameObject);
-			hud.m_scrapCurrAmount = B.Text("Scrap", scrapPanel.gameObject, "0");
-			hud.m_scrapDivider = B.Text("Scrap Divider", scrapPanel.gameObject, "/");
-			hud.m_scrapTotalAmount = B.Text("Scrap Total", scrapPanel.gameObject, "0");
-
-			UIPanel timePanel = Panel("Time Panel", go);
-			hud.m_timePanel = timePanel;
-			hud.m_bonusLevelIndicator = new GameScreen.BonusLevelIndicator();
-			hud.m_bonusLevelIndicator.m_backdrop = B.Sprite("Time Backdrop", timePanel.gameObject);
-			hud.m_bonusLevelIndicator.m_timerText = Hidden(B.Text("Time Left", timePanel.gameObject, ""));
-			hud.m_bonusLevelIndicator.m_finalCountdownText = Hidden(B.Text("Countdown", timePanel.gameObject, ""));
-
-			hud.m_consumablesEnabled = true;
-			UIPanel usePanel = Panel("Power-Up Panel", go);
-			hud.m_useConsumablePanel = usePanel;
-			hud.m_useConsumableButton = B.Button("UsePowerUps", usePanel.gameObject, hud, "OnUseConsumableHit");
-
-			// hidden until the HUD brings them in
-			pausePanel.gameObject.SetActiveRecursively(false);
-			scrapPanel.gameObject.SetActiveRecursively(false);
-			timePanel.gameObject.SetActiveRecursively(false);
-			usePanel.gameObject.SetActiveRecursively(false);
-
-			hud.m_fadeOutSprite = Sized(B.Sprite("Fade", go), 800.0f, 480.0f);
-			hud.m_levelIntroText = Hidden(B.Text("Level Name", go, ""));
-
-			// the control layouts: a D-pad on either side, a split one for tablets only, and tilt with jump/inertia buttons
-			GameObject controls = B.Obj("Controls", go);
-			hud.m_DPad = new GameScreen.DPad();
-			hud.m_DPad.m_controlsLayouts = new GameScreen.DPad.ControlsLayout[]
-			{
-				Layout(controls, hud, "Classic", true, true, true, false, true),
-				Layout(controls, hud, "Lefty", true, true, false, false, true),
-				Layout(controls, hud, "Split", true, true, false, false, false),
-				Layout(controls, hud, "Tilt", false, true, false, true, true),
-			};
-
-			TouchPad(go);
-			return hud;
-		}
-
-		static GameScreen.DPad.ControlsLayout Layout(GameObject controls, GameScreen hud, string name, bool arrows, bool actions, bool isDefault, bool tilt, bool onPhones)
-		{
-			GameObject parent = B.Obj(name + " Layout", controls);
-			GameScreen.DPad.ControlsLayout layout = new GameScreen.DPad.ControlsLayout();
-			layout.m_layoutName = name;
-			layout.m_usableOnPC = true;
-			layout.m_usableOnIPhone = onPhones;
-			layout.m_usableOnIPad = true;
-			layout.m_usableOnAndroidPhone = onPhones;
-			layout.m_usableOnAndroidTablet = true;
-			layout.m_defaultPCLayout = isDefault;
-			layout.m_defaultIPhoneLayout = isDefault;
-			layout.m_defaultIPadLayout = isDefault;
-			layout.m_defaultAndroidPhoneLayout = isDefault;
-			layout.m_defaultAndroidTabletLayout = isDefault;
-			layout.m_usesTilt = tilt;
-			if (arrows)
-			{
-				layout.m_leftButton = Hidden(B.Button("Left", parent, hud, "OnLeftButtonHit"));
-				layout.m_rightButton = Hidden(B.Button("Right", parent, hud, "OnRightButtonHit"));
-			}
-			if (actions)
-			{
-				layout.m_jumpButton = Hidden(B.Button("Jump", parent, hud, "OnJumpButtonHit"));
-				layout.m_inertiaButton = Hidden(B.Button("Inertia", parent, hud, "OnInertiaButtonHit"));
-			}
-			return layout;
-		}
-
-		// The older touch pad (GUITexture buttons with hit boxes) that stayed on the HUD.
-		static void TouchPad(GameObject hud)
-		{
-			TouchDPad pad = B.Child<TouchDPad>("Touch Pad", hud);
-			TouchDPad.eDirection[] kinds = { TouchDPad.eDirection.Left, TouchDPad.eDirection.Right, TouchDPad.eDirection.Jump, TouchDPad.eDirection.Inertia };
-			float[] xs = { 0.05f, 0.2f, 0.7f, 0.85f };
-			pad.m_buttons = new TouchDPad.DPadButton[kinds.Length];
-			for (int i = 0; i < kinds.Length; ++i)
-			{
-				GameObject b = B.Obj("Touch " + kinds[i], pad.gameObject, new Vector3(xs[i], 0.05f, 0.0f));
-				b.AddComponent<GUITexture>().pixelInset = new Rect(0.0f, 0.0f, 64.0f, 64.0f);
-				b.AddComponent<ButtonHitBox>();
-				pad.m_buttons[i] = new TouchDPad.DPadButton();
-				pad.m_buttons[i].buttonType = kinds[i];
-				pad.m_buttons[i].gameObject = b;
-			}
 		}
 
 		// ---- pause ----
@@ -412,7 +308,7 @@ namespace Host
 		// ---- small builders ----
 
 		// A panel that the screens bring in and dismiss, placed on the GUI camera.
-		static UIPanel Panel(string name, GameObject parent)
+		internal static UIPanel Panel(string name, GameObject parent)
 		{
 			UIPanel panel = B.Child<UIPanel>(name, parent);
 			panel.gameObject.AddComponent<EZScreenPlacement>();
@@ -435,45 +331,29 @@ namespace Host
 			return c;
 		}
 
-		static SimpleSprite Sized(SimpleSprite sprite, float width, float height)
+		internal static SimpleSprite Sized(SimpleSprite sprite, float width, float height)
 		{
 			sprite.width = width;
 			sprite.height = height;
 			return sprite;
 		}
 
-		static SimpleSprite Hidden(SimpleSprite sprite)
+		internal static SimpleSprite Hidden(SimpleSprite sprite)
 		{
 			sprite.Hide(true);
 			return sprite;
 		}
 
-		static SpriteText Hidden(SpriteText text)
+		internal static SpriteText Hidden(SpriteText text)
 		{
 			text.Hide(true);
 			return text;
 		}
 
-		static UIButton Hidden(UIButton button)
+		internal static UIButton Hidden(UIButton button)
 		{
 			button.Hide(true);
 			return button;
-		}
-	}
-
-	// Host side of the prefab: wakes objects that must not wake inside Game.Instance() (their Awake calls it back,
-	// and it answers null until it has finished), on the first frame after the Game object is made.
-	public class WakeAfterGameMade : MonoBehaviour
-	{
-		public GameObject[] m_sleepers;
-
-		void Start()
-		{
-			foreach (GameObject go in m_sleepers)
-			{
-				if (go != null && !go.active)
-					go.active = true;
-			}
 		}
 	}
 }

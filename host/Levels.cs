@@ -1,6 +1,7 @@
 // The playable levels, built in code as the editor placed them (blank art): level attributes, spawn point, main
-// camera, floor and walls, scrap, checkpoints, glass, hazards, the level end, the music, and in LevelA every level
-// element the scripts provide, laid out along x so that walking right reaches them in turn.
+// camera, the in-level HUD (GameScreen), floor and walls, scrap, checkpoints, glass, hazards, the level end, the
+// music, and in LevelA every level element the scripts provide, laid out along x so that walking right reaches them
+// in turn.
 //
 // Names (the map's stars list them): the first star's normal levels "LevelA", "LevelB", "LevelC", each with its
 // inferno variant (name + "_Hell": flaming scrap, LevelEnd.m_isThisAHellLevel) and the star's bonus level "Bonus0"
@@ -411,6 +412,9 @@ namespace Host
 			attributes.m_defaultSpawnPoint = spawn.transform;
 			attributes.m_controlsHud = controlsHud;
 
+			// the in-level HUD (its Awake asks Game.Instance() for the saved control scheme and looks for the BonusLevel)
+			GameScreen(null);
+
 			GameObject cameraObject = B.Obj("Main Camera", null, spawnAt + new Vector3(0.0f, 1.5f, -9.0f));
 			cameraObject.tag = "MainCamera";
 			cameraObject.AddComponent<Camera>();
@@ -474,6 +478,108 @@ namespace Host
 			end.m_soundEffects = new LevelEnd.SoundEffects();
 			end.m_soundEffects.m_levelEndNoise = LevelParts.Sound("End Sound", go);
 			return end;
+		}
+
+		// ---- the in-level HUD ----
+
+		static GameScreen GameScreen(GameObject root)
+		{
+			GameScreen hud = B.Child<GameScreen>("Game Screen", root);
+			GameObject go = hud.gameObject;
+
+			UIPanel pausePanel = GamePrefab.Panel("Pause Panel", go);
+			hud.m_pausePanel = pausePanel;
+			hud.m_pauseButton = B.Button("Pause", pausePanel.gameObject, hud, "OnPauseButtonHit");
+
+			UIPanel scrapPanel = GamePrefab.Panel("Scrap Panel", go);
+			hud.m_scrapPanel = scrapPanel;
+			hud.m_scrapBackdrop = B.Sprite("Scrap Backdrop", scrapPanel.gameObject);
+			hud.m_scrapIcon = B.Sprite("Scrap Icon", scrapPanel.gameObject);
+			hud.m_scrapCurrAmount = B.Text("Scrap", scrapPanel.gameObject, "0");
+			hud.m_scrapDivider = B.Text("Scrap Divider", scrapPanel.gameObject, "/");
+			hud.m_scrapTotalAmount = B.Text("Scrap Total", scrapPanel.gameObject, "0");
+
+			UIPanel timePanel = GamePrefab.Panel("Time Panel", go);
+			hud.m_timePanel = timePanel;
+			hud.m_bonusLevelIndicator = new GameScreen.BonusLevelIndicator();
+			hud.m_bonusLevelIndicator.m_backdrop = B.Sprite("Time Backdrop", timePanel.gameObject);
+			hud.m_bonusLevelIndicator.m_timerText = GamePrefab.Hidden(B.Text("Time Left", timePanel.gameObject, ""));
+			hud.m_bonusLevelIndicator.m_finalCountdownText = GamePrefab.Hidden(B.Text("Countdown", timePanel.gameObject, ""));
+
+			hud.m_consumablesEnabled = true;
+			UIPanel usePanel = GamePrefab.Panel("Power-Up Panel", go);
+			hud.m_useConsumablePanel = usePanel;
+			hud.m_useConsumableButton = B.Button("UsePowerUps", usePanel.gameObject, hud, "OnUseConsumableHit");
+
+			// hidden until the HUD brings them in
+			pausePanel.gameObject.SetActiveRecursively(false);
+			scrapPanel.gameObject.SetActiveRecursively(false);
+			timePanel.gameObject.SetActiveRecursively(false);
+			usePanel.gameObject.SetActiveRecursively(false);
+
+			hud.m_fadeOutSprite = GamePrefab.Sized(B.Sprite("Fade", go), 800.0f, 480.0f);
+			hud.m_levelIntroText = GamePrefab.Hidden(B.Text("Level Name", go, ""));
+
+			// the control layouts: a D-pad on either side, a split one for tablets only, and tilt with jump/inertia buttons
+			GameObject controls = B.Obj("Controls", go);
+			hud.m_DPad = new GameScreen.DPad();
+			hud.m_DPad.m_controlsLayouts = new GameScreen.DPad.ControlsLayout[]
+			{
+				Layout(controls, hud, "Classic", true, true, true, false, true),
+				Layout(controls, hud, "Lefty", true, true, false, false, true),
+				Layout(controls, hud, "Split", true, true, false, false, false),
+				Layout(controls, hud, "Tilt", false, true, false, true, true),
+			};
+
+			TouchPad(go);
+			return hud;
+		}
+
+		static GameScreen.DPad.ControlsLayout Layout(GameObject controls, GameScreen hud, string name, bool arrows, bool actions, bool isDefault, bool tilt, bool onPhones)
+		{
+			GameObject parent = B.Obj(name + " Layout", controls);
+			GameScreen.DPad.ControlsLayout layout = new GameScreen.DPad.ControlsLayout();
+			layout.m_layoutName = name;
+			layout.m_usableOnPC = true;
+			layout.m_usableOnIPhone = onPhones;
+			layout.m_usableOnIPad = true;
+			layout.m_usableOnAndroidPhone = onPhones;
+			layout.m_usableOnAndroidTablet = true;
+			layout.m_defaultPCLayout = isDefault;
+			layout.m_defaultIPhoneLayout = isDefault;
+			layout.m_defaultIPadLayout = isDefault;
+			layout.m_defaultAndroidPhoneLayout = isDefault;
+			layout.m_defaultAndroidTabletLayout = isDefault;
+			layout.m_usesTilt = tilt;
+			if (arrows)
+			{
+				layout.m_leftButton = GamePrefab.Hidden(B.Button("Left", parent, hud, "OnLeftButtonHit"));
+				layout.m_rightButton = GamePrefab.Hidden(B.Button("Right", parent, hud, "OnRightButtonHit"));
+			}
+			if (actions)
+			{
+				layout.m_jumpButton = GamePrefab.Hidden(B.Button("Jump", parent, hud, "OnJumpButtonHit"));
+				layout.m_inertiaButton = GamePrefab.Hidden(B.Button("Inertia", parent, hud, "OnInertiaButtonHit"));
+			}
+			return layout;
+		}
+
+		// The older touch pad (GUITexture buttons with hit boxes) that stayed on the HUD.
+		static void TouchPad(GameObject hud)
+		{
+			TouchDPad pad = B.Child<TouchDPad>("Touch Pad", hud);
+			TouchDPad.eDirection[] kinds = { TouchDPad.eDirection.Left, TouchDPad.eDirection.Right, TouchDPad.eDirection.Jump, TouchDPad.eDirection.Inertia };
+			float[] xs = { 0.05f, 0.2f, 0.7f, 0.85f };
+			pad.m_buttons = new TouchDPad.DPadButton[kinds.Length];
+			for (int i = 0; i < kinds.Length; ++i)
+			{
+				GameObject b = B.Obj("Touch " + kinds[i], pad.gameObject, new Vector3(xs[i], 0.05f, 0.0f));
+				b.AddComponent<GUITexture>().pixelInset = new Rect(0.0f, 0.0f, 64.0f, 64.0f);
+				b.AddComponent<ButtonHitBox>();
+				pad.m_buttons[i] = new TouchDPad.DPadButton();
+				pad.m_buttons[i].buttonType = kinds[i];
+				pad.m_buttons[i].gameObject = b;
+			}
 		}
 
 		// ---- LevelA's elements ----

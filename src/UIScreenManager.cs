@@ -6,7 +6,7 @@ using System.Collections.Generic;
 public class UIScreenManager : MonoBehaviour
 {
 	// screens that live with the Game object
-	public GameScreen					m_gameScreen;					// in-level HUD, pushed when a level with a player starts
+	public GameScreen					m_gameScreen;					// in-level HUD (in the level's scene), taken and pushed when a level with a player starts
 	public PauseScreen					m_pauseScreen;
 	public GenericDialogBox				m_genericDialogScreen;
 	public FeedbackDialogBox			m_feedbackDialogBox;
@@ -73,9 +73,13 @@ public class UIScreenManager : MonoBehaviour
 	void OnLevelStart(int level)
 	{
 		LevelAttributes attributes = LevelAttributes.Instance();
-		if (null != attributes && attributes.m_spawnPlayer && null != m_gameScreen && !IsScreenOnStack(m_gameScreen))
+		if (null != attributes && attributes.m_spawnPlayer)
 		{
-			PushScreen(m_gameScreen);
+			m_gameScreen = FindObjectOfType(typeof(GameScreen)) as GameScreen;
+			if (null != m_gameScreen && !IsScreenOnStack(m_gameScreen))
+			{
+				PushScreen(m_gameScreen);
+			}
 		}
 	}
 

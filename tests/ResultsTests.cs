@@ -226,6 +226,7 @@ public class ResultsTests
 		string output = Play.Do("hold right 12");
 		Assert.Equal(200, Game.Instance().GetCollectablesManager().GetValueOfRecievedCollectables());
 		Assert.StartsWith("screen: GameScreen", Play.Screen());
+		Assert.Contains("text   Time Left: 0:", Play.Screen());		// the HUD counts the bonus time down
 		output += Play.Do("frames 450");
 		string screen = Results();
 		Assert.StartsWith("screen: LevelCompletedScreen_Bonus  [Bonus0]", screen);
