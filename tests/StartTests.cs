@@ -24,6 +24,21 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TheBuildNumberShowsAfterTheTitlesHiddenTapCode()
+	{
+		Play.Fresh();
+		Play.Do("frames 300");
+		string[] deleteYesNo = { "tap Delete", "frames 30", "tap Yes", "frames 30", "tap No", "frames 30" };
+		Play.Do("tap Options", "frames 30");
+		Play.Do(deleteYesNo);
+		Play.Do("tap Options", "frames 30", "tap Audio", "frames 10");
+		Play.Do(deleteYesNo);
+		Assert.DoesNotContain("Build", Play.Screen());
+		Play.Do("tap Options", "frames 30", "tap Audio", "frames 10", "tap Audio", "frames 10");
+		Assert.Contains("Build: " + Game.Instance().GetBuildVersion(), Play.Screen());
+	}
+
+	[Fact]
 	public void AWrongCommandPrintsItsUseAndGoesOn()
 	{
 		Play.Fresh();
