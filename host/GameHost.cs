@@ -257,7 +257,8 @@ namespace Host
 			{
 				if (Shown(b) && !b.IsHidden() && b.controlIsEnabled && Under(b.transform, under) && (b.name == name || (b.spriteText != null && b.spriteText.Text == name)))
 				{
-					b.Tap();
+					UIButton tapped = b;
+					Engine.InputThisFrame = () => tapped.Tap();
 					return true;
 				}
 			}
@@ -265,7 +266,8 @@ namespace Host
 			{
 				if (Shown(t) && !t.IsHidden() && Under(t.transform, under) && t.name == name)
 				{
-					t.Tap();
+					UIStateToggleBtn toggled = t;
+					Engine.InputThisFrame = () => toggled.Tap();
 					return true;
 				}
 			}

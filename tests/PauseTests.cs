@@ -52,8 +52,8 @@ public class PauseTests
 	{
 		Play.InLevel("LevelA");
 		Play.Do("hold right 1");
-		string where = Play.Do("where");
 		string screen = Paused();
+		string where = Play.Do("where");
 		Assert.StartsWith("screen: PauseScreen  [LevelA]", screen);
 		Assert.Contains("text   Level: 1-1 / Training Yard", screen);
 		foreach (string button in new[] { "Resume", "Retry", "Controls", "Help", "Map" })

@@ -146,8 +146,7 @@ public class StoreTests
 	public void BuyingWithMoneyPaidOwnsAndSavesTheChunkAddsSpaceBucksAndStoresItOnTheServer()
 	{
 		ToStore(0);
-		Play.Do("tap Inferno", "frames 30");
-		GameHost.Tap("App Store");
+		Play.Do("tap Inferno", "frames 30", "tap App Store");
 		BillingAnswersPaid("infernolevelpack");
 		Play.Do("frames 30");
 		Assert.True(Game.Instance().GetPurchasesManager().HasInfernoPack());
@@ -157,7 +156,7 @@ public class StoreTests
 		Assert.Contains(Device + "\t1|eNormalPack-1-eInfernoPack-1-eOuterRimPack-0-|", File.ReadAllText(SavesFile));
 
 		Play.Do("tap BuyBucks", "frames 30");
-		GameHost.Tap("400");
+		Play.Do("tap 400");
 		BillingAnswersPaid("spacebucks");
 		Play.Do("frames 200");
 		Assert.Contains("text   Space Bucks: 400", Play.Screen());
@@ -226,7 +225,7 @@ public class StoreTests
 		Saved();
 		Play.Do("tap Tab", "frames 5");
 		Play.Do("tap Inferno", "frames 30");
-		GameHost.Tap("App Store");
+		Play.Do("tap App Store");
 		BillingAnswersPaid("infernolevelpack");
 		Play.Do("frames 30");
 		Saved();

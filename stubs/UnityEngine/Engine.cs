@@ -15,6 +15,8 @@ namespace UnityEngine
 		public static List<string> SceneNames = new List<string>();
 		public static float FixedStep = 1f / 30f;
 		public static bool QuitRequested;
+		// Host input (a tap) handled in the next frame's Update phase, after physics, as the device's input is.
+		public static Action InputThisFrame;
 
 		// ---- state ----
 		internal static readonly List<GameObject> s_objects = new List<GameObject>();   // live scene objects, in creation order
@@ -57,10 +59,16 @@ namespace UnityEngine
 				mb.m_started = true;
 				Call(mb, "Start");
 			}
+			World.Step();
+			if (InputThisFrame != null)
+			{
+				Action input = InputThisFrame;
+				InputThisFrame = null;
+				input();
+			}
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.m_live && mb.m_started) Call(mb, "Update");
 			RunTimers();
 			RunCoroutines(false);
-			World.AfterUpdate();
 			foreach (MonoBehaviour mb in Behaviours()) if (mb.m_live && mb.m_started) Call(mb, "LateUpdate");
 			World.EndOfFrame();
 			RunCoroutines(true);
@@ -97,6 +105,7 @@ namespace UnityEngine
 			Application.s_level = "";
 			Application.s_loading = false;
 			Time.Reset();
+			InputThisFrame = null;
 			Input.Reset();
 			PlayerPrefs.Forget();
 			Random.Reset();

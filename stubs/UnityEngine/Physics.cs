@@ -221,7 +221,7 @@ namespace UnityEngine
 		public Collider collider { get { return m_collider; } }
 	}
 
-	// Plain integration in World.AfterUpdate: velocity += force * dt / mass; no gravity unless useGravity.
+	// Plain integration in World.Step: velocity += force * dt / mass; no gravity unless useGravity.
 	public sealed class Rigidbody : Component
 	{
 		RigidbodyInterpolation m_interpolation = RigidbodyInterpolation.None;

@@ -31,9 +31,11 @@ namespace UnityEngine
 		static List<Renderer> s_visible = new List<Renderer>();
 		static List<AudioSource> s_playing = new List<AudioSource>();
 
-		// Once a frame after Update: integrate rigidbodies, then trigger and collision messages.
-		internal static void AfterUpdate()
+		// Once a frame before Update, as the engine steps physics: integrate rigidbodies, then trigger and collision messages.
+		internal static void Step()
 		{
+			if (Time.timeScale == 0.0f)
+				return;	// physics does not step while play is paused
 			float dt = Time.deltaTime;
 			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
