@@ -69,6 +69,20 @@ namespace Host
 			return t;
 		}
 
+		// What a menu scene holds beside its screens: LevelAttributes without a player or HUD, and the main camera.
+		public static GameObject MenuScene(Vector3 cameraPosition)
+		{
+			LevelAttributes attributes = Child<LevelAttributes>("LevelAttributes", null);
+			attributes.m_spawnPlayer = false;
+			attributes.m_controlsHud = false;
+			attributes.m_defaultSpawnPoint = Obj("SpawnPoint", attributes.gameObject).transform;
+
+			GameObject cameraObj = Obj("Main Camera", null, cameraPosition);
+			cameraObj.tag = "MainCamera";
+			cameraObj.AddComponent<Camera>();
+			return cameraObj;
+		}
+
 		public static AudioClip Clip()
 		{
 			return new AudioClip();

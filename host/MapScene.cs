@@ -28,14 +28,7 @@ namespace Host
 			// that the ship's glides (Vector3.Lerp to t = 1) end exactly on their targets.
 			GameObject space = B.Obj("Space", null);
 
-			LevelAttributes attributes = B.Child<LevelAttributes>("LevelAttributes", null);
-			attributes.m_spawnPlayer = false;
-			attributes.m_controlsHud = false;
-			attributes.m_defaultSpawnPoint = B.Obj("SpawnPoint", attributes.gameObject).transform;
-
-			GameObject cameraObj = B.Obj("Main Camera", null, new Vector3(0.0f, 0.0f, -20.0f));
-			cameraObj.tag = "MainCamera";
-			cameraObj.AddComponent<Camera>();
+			GameObject cameraObj = B.MenuScene(new Vector3(0.0f, 0.0f, -20.0f));
 			cameraObj.AddComponent<LevelSelectCamera>();
 
 			GameObject ui = B.Obj("UI", null);

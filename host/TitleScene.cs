@@ -13,14 +13,7 @@ namespace Host
 
 		public static void Build()
 		{
-			LevelAttributes attributes = B.Child<LevelAttributes>("LevelAttributes", null);
-			attributes.m_spawnPlayer = false;
-			attributes.m_controlsHud = false;
-			attributes.m_defaultSpawnPoint = B.Obj("SpawnPoint", attributes.gameObject).transform;
-
-			GameObject cameraObj = B.Obj("Main Camera", null, new Vector3(0.0f, 0.0f, -10.0f));
-			cameraObj.tag = "MainCamera";
-			cameraObj.AddComponent<Camera>();
+			GameObject cameraObj = B.MenuScene(new Vector3(0.0f, 0.0f, -10.0f));
 			cameraObj.AddComponent<AudioListener>();
 
 			StoryScreen story = MakeStory();
