@@ -172,8 +172,7 @@ namespace Host
 
 			Solid("Floor", -7.0f, 66.0f);
 			Solid("Floor2", 68.0f, 161.0f);
-			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			LevelParts.Block("WallRight", null, new Vector3(160.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			Walls(161.0f);
 
 			int scrap = 0;
 
@@ -280,8 +279,7 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 56.0f);
-			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			LevelParts.Block("WallRight", null, new Vector3(55.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			Walls(56.0f);
 
 			int scrap = 0;
 			for (int i = 0; i < spec.m_scrap.Length; ++i)
@@ -304,8 +302,7 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 71.0f);
-			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			LevelParts.Block("WallRight", null, new Vector3(70.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			Walls(71.0f);
 
 			int scrap = 0;
 			for (int i = 0; i < spec.m_scrap.Length; ++i)
@@ -380,8 +377,7 @@ namespace Host
 		{
 			Transform spawn = Basics(new Vector3(0.0f, 0.7f, 0.0f), true);
 			Solid("Floor", -7.0f, 81.0f);
-			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
-			LevelParts.Block("WallRight", null, new Vector3(80.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			Walls(81.0f);
 
 			GameObject fireWall = LevelParts.Hazard("FireWall", null, new Vector3(-90.0f, 4.0f, 0.0f), new Vector3(2.0f, 8.0f, 4.0f));
 			fireWall.AddComponent<MovingFireWall>().m_direction = MovingFireWall.EFireWallDirection.LeftToRight;
@@ -438,6 +434,13 @@ namespace Host
 		static GameObject Solid(string name, float x0, float x1)
 		{
 			return LevelParts.Block(name, null, new Vector3((x0 + x1) * 0.5f, -0.5f, 0.0f), new Vector3(x1 - x0, 1.0f, 4.0f), true, true);
+		}
+
+		// The walls at both ends of a level whose floor runs from x = -7 to x1.
+		static void Walls(float x1)
+		{
+			LevelParts.Block("WallLeft", null, new Vector3(-6.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
+			LevelParts.Block("WallRight", null, new Vector3(x1 - 0.5f, 5.0f, 0.0f), new Vector3(1.0f, 10.0f, 4.0f), true, true);
 		}
 
 		// The next piece of the level's scrap (its value from the spec), named Scrap1, Scrap2, ...
