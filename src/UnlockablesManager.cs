@@ -3,7 +3,8 @@
  * because it creates the lists every other method uses. Other code registers the scrap still
  * needed per galaxy or planet, and achievements earned during play are held aside. At the end of a
  * level, PopulateUnlockablesQueue turns any requirement met by the newly secured scrap, a newly
- * finished planet, and all held achievements into a first-in, first-out queue. Callers then drain
+ * finished planet, a just unlocked inferno level, and all held achievements into a first-in,
+ * first-out queue. Callers then drain
  * that queue with PeekUnlockable and PopUnlockable. UpdateUnlockablesOnLevelExit subtracts the new
  * scrap and drops the requirements that are met.
  */
@@ -94,6 +95,12 @@ public class UnlockablesManager {
         if (Game.Instance().IsBonusLevelUnlocked() && !m_wasPlanetComplete) {
             Unlockable newPlanetComplete = new Unlockable(UnlockType.FinishedPlanet, Game.Instance().GetPlanetName());
             this.m_unlockablesQueue.Add(newPlanetComplete);
+        }
+
+        // Add the hell level unlock, set by the results screen's SaveStats just before this call
+        if (m_justUnlockedHellLevel) {
+            this.m_unlockablesQueue.Add(new Unlockable(UnlockType.HellLevel, string.Empty));
+            m_justUnlockedHellLevel = false;
         }
         
         // Add all achievements

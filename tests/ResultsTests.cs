@@ -195,7 +195,7 @@ public class ResultsTests
 		// 9 scrap so far: the North Galaxy (10) wants 1 more, Glacier (20) 11 more; LevelA brings 12.
 		FromMap("1 - 1", "TotalValueOfCollectablesSecured", 9, "LevelBCompletedStar", 1, "LevelCCompletedStar", 1);
 		Play.Do("hold right 27");
-		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier", "Planet completed: Cinder" }, Notices());
+		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier", "Planet completed: Cinder", "Inferno level unlocked!" }, Notices());
 		Assert.DoesNotContain("Notice", Play.Screen());
 
 		string screen = Play.Screen();
@@ -210,10 +210,10 @@ public class ResultsTests
 	{
 		FromMap("1 - 1", "TotalValueOfCollectablesSecured", 9, "LevelBCompletedStar", 1);
 		Play.Do("hold right 27");
-		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier" }, Notices());
+		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier", "Inferno level unlocked!" }, Notices());
 		Assert.StartsWith("screen: LevelCompletedScreen_Normal", Play.Screen());
 
-		// The same scrap again is no new scrap: nothing more to tell.
+		// The same scrap again is no new scrap, and the inferno level is open already: nothing more to tell.
 		Play.Do("tap Retry", "frames 120", "hold right 27");
 		Assert.Empty(Notices());
 		Assert.StartsWith("screen: LevelCompletedScreen_Normal", Play.Screen());
@@ -255,6 +255,12 @@ public class ResultsTests
 		Results();
 		Assert.Contains("OpenFeint: achievement 1306272 unlocked", output);
 		output = Play.Do("tap Retry", "frames 120", "hold right 40");
+		Results();
+		Assert.DoesNotContain("achievement", output);
+
+		// The service remembers it across a restart of the program.
+		Play.InLevel("LevelA", false);
+		output = Play.Do("hold right 40");
 		Results();
 		Assert.DoesNotContain("achievement", output);
 

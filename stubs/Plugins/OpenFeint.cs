@@ -1,11 +1,12 @@
-// Stand-in for the OpenFeint social plugin: records and prints what it is sent; no network.
-using System.Collections.Generic;
+// Stand-in for the OpenFeint social plugin: records and prints what it is sent; no network. Unlocked
+// achievements are the service's record: kept in the OPENFEINT_FILE file, so they outlast a run.
+using System;
+using System.IO;
 using UnityEngine;
 
 public class OpenFeintFacade
 {
 	bool m_initialized;
-	readonly HashSet<string> m_unlocked = new HashSet<string>();
 
 	public OpenFeintFacade()
 	{
@@ -39,13 +40,23 @@ public class OpenFeintFacade
 
 	public void UnlockAchievement(int achievementId)
 	{
-		m_unlocked.Add(achievementId.ToString());
+		File.AppendAllText(UnlockedFile(), achievementId + "\n");
 		Engine.Out.WriteLine("OpenFeint: achievement " + achievementId + " unlocked");
 	}
 
 	public bool IsAchievementUnlocked(string achievementId)
 	{
-		return achievementId != null && m_unlocked.Contains(achievementId.Trim());
+		return achievementId != null && File.Exists(UnlockedFile())
+			&& Array.IndexOf(File.ReadAllLines(UnlockedFile()), achievementId.Trim()) >= 0;
+	}
+
+	static string UnlockedFile()
+	{
+		string path = Environment.GetEnvironmentVariable("OPENFEINT_FILE");
+		if (!string.IsNullOrEmpty(path))
+			return path;
+		string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
+		return (string.IsNullOrEmpty(prefs) ? "playerprefs.txt" : prefs) + ".openfeint";
 	}
 
 	public void SubmitHighScore(long score, string displayText, string leaderboardId, bool silently)
