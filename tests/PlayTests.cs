@@ -78,6 +78,13 @@ public class PlayTests
 		Play.Do("frames 30");
 		Assert.Equal(0.6f, At().y);		// landed back on the floor
 
+		// A longer hold jumps higher: at the same moment after the take-off, higher than a short tap.
+		Play.Do("hold jump 0.05", "frames 10");
+		float tap = At().y;
+		Play.Do("frames 30", "hold jump 0.4");
+		Assert.True(At().y > tap + 0.5f, "held to " + At() + ", tapped to " + tap);
+		Play.Do("frames 30");
+
 		// Gravity off in the air: the jump's rise carries on instead of falling back.
 		Play.Do("hold jump 0.1", "hold inertia 1");
 		Assert.True(At().y > 6.0f, "floated up to " + At());
@@ -158,10 +165,10 @@ public class PlayTests
 	[Fact]
 	public void FieldsChangeGravityAndCeilingsSendThePlayerBack()
 	{
-		// GravityField (x 13..17): heavier gravity, a lower jump (2.55 high outside it).
+		// GravityField (x 13..17): heavier gravity, a lower jump (2.5 high outside it at that moment).
 		Play.InLevel("LevelA");
-		Play.Do("hold right 2.2", "hold jump 0.3");
-		Assert.InRange(At().y, 0.6f, 1.5f);
+		Play.Do("hold right 2.2", "hold jump 0.05", "frames 5");
+		Assert.InRange(At().y, 0.6f, 2.0f);
 
 		// AntigravityField (x 19..23, from y 1.6 up): gravity off, he rises at the jump's speed, bounces off the
 		// BounceWall (a SpecialWall) as fast, and falls back once out of the field.
