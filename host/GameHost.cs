@@ -72,7 +72,7 @@ namespace Host
 			"commands:\n" +
 			"  help                 this list\n" +
 			"  frames N             run N frames (30 a second)\n" +
-			"  screen               the top screen, every shown text and button\n" +
+			"  screen               the top screen, every shown text, button and star\n" +
 			"  tap NAME             tap a shown button (its object name or its caption)\n" +
 			"  hold INPUT SECONDS   hold left, right, jump, inertia, tilt (tilt SECONDS X: X > 0 right), or a finger\n" +
 			"                       on a shown button (Left, Right, Jump, Inertia); several at once: right+jump\n" +
@@ -296,6 +296,10 @@ namespace Host
 			foreach (UIStateToggleBtn t in Live<UIStateToggleBtn>())
 				if (Shown(t) && !t.IsHidden())
 					s.AppendLine("  toggle " + t.name + " state " + t.StateNum);
+			// the stars of the level select and the results screens ("... Star Filled" / "... Star Empty"), no other sprites
+			foreach (SimpleSprite star in Live<SimpleSprite>())
+				if (Shown(star) && !star.IsHidden() && star.color.a > 0.0f && star.width > 0.0f && (star.name.EndsWith("Star Filled") || star.name.EndsWith("Star Empty")))
+					s.AppendLine("  star " + star.name.Substring(0, star.name.LastIndexOf(' ')) + (star.name.EndsWith("Filled") ? " filled" : " empty") + (star.color.a < 1.0f ? " faded" : ""));
 			return s.ToString();
 		}
 

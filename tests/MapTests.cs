@@ -151,9 +151,8 @@ public class MapTests
 		Assert.Contains("text   Level2 Scrap: 0 / 5", screen);
 		Assert.Contains("button Level3 \"1 - 3\"", screen);
 		Assert.DoesNotContain("Bonus", screen);
-		Assert.False(Hidden("Level1 CompletedStar Filled"));
-		Assert.False(Hidden("Level1 TimeStar Filled"));
-		Assert.False(Hidden("Level1 ScrapStar Empty"));
+		foreach (string star in new[] { "CompletedStar filled", "TimeStar filled", "ScrapStar empty" })
+			Assert.Contains("  star Level1 " + star + "\n", screen);
 
 		Play.Do("tap 1 - 2");
 		for (int i = 0; i < 300 && Application.loadedLevelName != "LevelB"; ++i)

@@ -47,11 +47,6 @@ public class ResultsTests
 		Play.Do("frames 120");
 	}
 
-	static bool Shown(string spriteName)
-	{
-		return !GameObject.Find(spriteName).GetComponent<SimpleSprite>().IsHidden();
-	}
-
 	// The notices the results screen shows, in the order they come up, until none is left.
 	static List<string> Notices()
 	{
@@ -79,7 +74,8 @@ public class ResultsTests
 		Assert.DoesNotContain("Best", screen);
 		foreach (string button in new[] { "Map \"Galaxy Map\"", "Retry \"Retry\"", "Next \"Next Level\"", "Inferno \"Inferno Level\"" })
 			Assert.Contains("button " + button, screen);
-		Assert.True(Shown("Completed Star Filled") && Shown("Scrap Star Filled") && Shown("Time Star Filled"));
+		foreach (string star in new[] { "Completed Star", "Scrap Star", "Time Star" })
+			Assert.Contains("  star " + star + " filled\n", screen);
 
 		foreach (string star in new[] { "CompletedStar", "TimeStar", "CollectablesStar" })
 			Assert.Equal(1, PlayerPrefs.GetInt("LevelA" + star));
@@ -92,7 +88,8 @@ public class ResultsTests
 		screen = Until(s => s.StartsWith("screen: LevelSelectScreen") && s.Contains("button Back \"Back\""));
 		Assert.StartsWith("screen: LevelSelectScreen", screen);
 		Assert.Contains("text   Level1 Scrap: 12 / 12", screen);
-		Assert.True(Shown("Level1 CompletedStar Filled") && Shown("Level1 TimeStar Filled") && Shown("Level1 ScrapStar Filled"));
+		foreach (string star in new[] { "CompletedStar", "TimeStar", "ScrapStar" })
+			Assert.Contains("  star Level1 " + star + " filled\n", screen);
 
 		// Retry plays it again; Next goes on to the next level.
 		Play.Do("tap 1 - 1");
@@ -116,8 +113,8 @@ public class ResultsTests
 		Play.Do("hold right 20", "frames 300", "hold right 25");
 		string screen = Results();
 		Assert.Contains("text   Time: 00:39\n", screen);
-		Assert.True(Shown("Time Star Empty"));
-		Assert.False(Shown("Time Star Filled"));
+		Assert.Contains("  star Time Star empty\n", screen);
+		Assert.DoesNotContain("star Time Star filled", screen);
 		Assert.Equal(0, PlayerPrefs.GetInt("LevelATimeStar"));
 		float slow = PlayerPrefs.GetFloat("LevelABestTime");
 
@@ -139,8 +136,7 @@ public class ResultsTests
 		Assert.Contains("text   Time Best: Best: 00:29\n", screen);
 		Assert.Equal(best, PlayerPrefs.GetFloat("LevelABestTime"));
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelATimeStar"));
-		Assert.True(Shown("Time Star Filled"));
-		Assert.Equal(0.5f, GameObject.Find("Time Star Filled").GetComponent<SimpleSprite>().color.a);
+		Assert.Contains("  star Time Star filled faded\n", screen);
 	}
 
 	[Fact]
@@ -182,7 +178,7 @@ public class ResultsTests
 			Assert.Contains("text   " + text + "\n", screen);
 		Assert.DoesNotContain("button Next", screen);
 		Assert.DoesNotContain("button Inferno", screen);
-		Assert.True(Shown("Inferno Scrap Star Filled"));
+		Assert.Contains("  star Inferno Scrap Star filled\n", screen);
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelA_HellCollectablesStar"));
 		Assert.Equal(6, PlayerPrefs.GetInt("LevelA_HellBestScore"));
 		Assert.Equal(6, PlayerPrefs.GetInt("TotalValueOfFlamingCollectablesSecured"));
