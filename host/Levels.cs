@@ -178,6 +178,7 @@ namespace Host
 
 			// a world object to touch
 			GameObject switchLight = B.Obj("SwitchLight", null, new Vector3(3.0f, 4.5f, 0.0f));
+			switchLight.AddComponent<SwitchLight>();
 			GameObject switchObject = LevelParts.Block("Switch", null, new Vector3(3.0f, 3.2f, 0.0f), new Vector3(1.2f, 1.2f, 1.2f), false, true);
 			Interactable interactable = switchObject.AddComponent<Interactable>();
 			interactable.m_AvailableForm = Interactable.eInteractableForm.All;
@@ -918,6 +919,15 @@ namespace Host
 			settings.m_springiness = 2.0f;
 			settings.m_maxGoalPositionDelta = 5.0f;
 			return settings;
+		}
+	}
+
+	// Level content: the light that LevelA's Switch drives (one of its m_stateChangeListeners); it says what it is told.
+	public class SwitchLight : MonoBehaviour
+	{
+		void OnInteractableStateChange(Interactable.iInteractableMessageData data)
+		{
+			Engine.Out.WriteLine(name + ": " + ((Interactable.InteractableStateChange)data).m_destState);
 		}
 	}
 }

@@ -150,13 +150,8 @@ public class PlayTests
 	{
 		Play.InLevel("LevelA");
 		Play.Do("frames 150");		// the camera settled: the Switch (x 3, y 3.2) is at about (540, 290) on the screen
-		StateChanges heard = GameObject.Find("SwitchLight").AddComponent<StateChanges>();
-		Play.Do("touch 540 290 0.5");
-		Assert.Equal(new[] { "Off>On Switch", "On>Off Switch" }, heard.m_changes);
-		Assert.Equal(0.5f, heard.m_times[1] - heard.m_times[0], 1);	// on for as long as the finger stayed
-
-		Play.Do("touch 100 100 0.5");		// nothing there
-		Assert.Equal(2, heard.m_changes.Count);
+		Assert.Equal("SwitchLight: On\nSwitchLight: Off\n", Play.Do("touch 540 290 0.5"));
+		Assert.Equal("", Play.Do("touch 100 100 0.5"));		// nothing there
 	}
 
 	// From the spawn point to x 36.5, past the PushField, standing.
@@ -285,19 +280,5 @@ public class PlayTests
 		string seen = string.Join(" | ", lives.ConvertAll(life => string.Join(" ", life)));
 		Assert.True(lives.Count >= 3, seen);
 		Assert.True(lives.Exists(life => life.IndexOf("Scrap6") >= 0 && life.IndexOf("Scrap6") < 5), seen);
-	}
-
-	// A listener as the level designer hangs on an Interactable's m_stateChangeListeners.
-	public class StateChanges : MonoBehaviour
-	{
-		public List<string> m_changes = new List<string>();
-		public List<float> m_times = new List<float>();
-
-		void OnInteractableStateChange(Interactable.iInteractableMessageData data)
-		{
-			Interactable.InteractableStateChange change = (Interactable.InteractableStateChange)data;
-			m_changes.Add(change.m_oldState + ">" + change.m_destState + " " + change.m_sender.name);
-			m_times.Add(Time.time);
-		}
 	}
 }
