@@ -46,17 +46,13 @@ public class OpenFeintFacade
 
 	public bool IsAchievementUnlocked(string achievementId)
 	{
-		return achievementId != null && File.Exists(UnlockedFile())
-			&& Array.IndexOf(File.ReadAllLines(UnlockedFile()), achievementId.Trim()) >= 0;
+		string path = UnlockedFile();
+		return achievementId != null && File.Exists(path) && Array.IndexOf(File.ReadAllLines(path), achievementId.Trim()) >= 0;
 	}
 
 	static string UnlockedFile()
 	{
-		string path = Environment.GetEnvironmentVariable("OPENFEINT_FILE");
-		if (!string.IsNullOrEmpty(path))
-			return path;
-		string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
-		return (string.IsNullOrEmpty(prefs) ? "playerprefs.txt" : prefs) + ".openfeint";
+		return Engine.FileBesidePrefs("OPENFEINT_FILE", ".openfeint");
 	}
 
 	public void SubmitHighScore(long score, string displayText, string leaderboardId, bool silently)

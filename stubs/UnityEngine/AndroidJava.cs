@@ -158,11 +158,7 @@ namespace UnityEngine
 
 		static string BalanceFile()
 		{
-			string path = Environment.GetEnvironmentVariable("TAPJOY_FILE");
-			if (!string.IsNullOrEmpty(path))
-				return path;
-			string prefs = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
-			return (string.IsNullOrEmpty(prefs) ? "playerprefs.txt" : prefs) + ".tapjoy";
+			return Engine.FileBesidePrefs("TAPJOY_FILE", ".tapjoy");
 		}
 
 		static int Balance()

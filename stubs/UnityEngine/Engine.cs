@@ -121,6 +121,13 @@ namespace UnityEngine
 			return string.IsNullOrEmpty(v) ? fallback : v;
 		}
 
+		// A plug-in stand-in's own file, kept beside the PlayerPrefs file: the setting's path, or the PlayerPrefs
+		// file's with the suffix added.
+		public static string FileBesidePrefs(string setting, string suffix)
+		{
+			return Setting(setting, Setting("PLAYERPREFS_FILE", "playerprefs.txt") + suffix);
+		}
+
 		internal static void RemoveRef<T>(List<T> list, T item) where T : class
 		{
 			int i = list.FindIndex(x => ReferenceEquals(x, item));
