@@ -25,24 +25,13 @@ public class MapTests
 	// Runs frames until the map stands idle or a tip is up on it.
 	static string Settled()
 	{
-		return Until(s => s.StartsWith("screen: GenericDialogBox") && s.Contains("button Single") || s.StartsWith("screen: GalaxySelection") && s.Contains("button Pause\n"));
+		return Play.Until(s => s.StartsWith("screen: GenericDialogBox") && s.Contains("button Single") || s.StartsWith("screen: GalaxySelection") && s.Contains("button Pause\n"));
 	}
 
 	// Runs frames until a screen is up showing `text` (at most 30 seconds), and returns the screen.
 	static string Until(string text)
 	{
-		return Until(s => s.Contains(text) && !s.StartsWith("screen: (none)"));
-	}
-
-	static string Until(System.Func<string, bool> done)
-	{
-		string screen = Play.Screen();
-		for (int i = 0; i < 90 && !done(screen); ++i)
-		{
-			Play.Do("frames 10");
-			screen = Play.Screen();
-		}
-		return screen;
+		return Play.Until(s => s.Contains(text) && !s.StartsWith("screen: (none)"));
 	}
 
 	static bool Hidden(string spriteName)

@@ -55,6 +55,18 @@ public static class Play
 		Do("frames 120");
 	}
 
+	// Runs frames until the screen passes `done` (at most 30 seconds), and returns the screen.
+	public static string Until(Func<string, bool> done)
+	{
+		string screen = Screen();
+		for (int i = 0; i < 90 && !done(screen); ++i)
+		{
+			Do("frames 10");
+			screen = Screen();
+		}
+		return screen;
+	}
+
 	public static string Screen()
 	{
 		return GameHost.Run("screen");

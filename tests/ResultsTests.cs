@@ -5,21 +5,9 @@ using Xunit;
 // Finishing a level: the results screens, stars and bests saved, unlocks, the bonus level, achievements, leaderboards.
 public class ResultsTests
 {
-	// Runs frames until the screen passes `done` (at most 30 seconds), and returns the screen.
-	static string Until(System.Func<string, bool> done)
-	{
-		string screen = Play.Screen();
-		for (int i = 0; i < 90 && !done(screen); ++i)
-		{
-			Play.Do("frames 10");
-			screen = Play.Screen();
-		}
-		return screen;
-	}
-
 	static string Until(string text)
 	{
-		return Until(s => s.Contains(text));
+		return Play.Until(s => s.Contains(text));
 	}
 
 	// Runs frames until a results screen has counted up and shows its buttons.
@@ -39,9 +27,9 @@ public class ResultsTests
 		for (int i = 0; i < prefs.Length; i += 2)
 			PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
 		Play.Do("frames 300", "tap Play");
-		Until(s => s.StartsWith("screen: GalaxySelection") && s.Contains("button Pause\n"));
+		Play.Until(s => s.StartsWith("screen: GalaxySelection") && s.Contains("button Pause\n"));
 		Play.Do("tap Planet1");
-		Until(s => s.StartsWith("screen: LevelSelectScreen") && s.Contains("button Back \"Back\""));
+		Play.Until(s => s.StartsWith("screen: LevelSelectScreen") && s.Contains("button Back \"Back\""));
 		Play.Do("tap " + levelButton);
 		Until("screen: GameScreen");
 		Play.Do("frames 120");
@@ -85,7 +73,7 @@ public class ResultsTests
 
 		// The level select shows what was saved.
 		Play.Do("tap Map");
-		screen = Until(s => s.StartsWith("screen: LevelSelectScreen") && s.Contains("button Back \"Back\""));
+		screen = Play.Until(s => s.StartsWith("screen: LevelSelectScreen") && s.Contains("button Back \"Back\""));
 		Assert.StartsWith("screen: LevelSelectScreen", screen);
 		Assert.Contains("text   Level1 Scrap: 12 / 12", screen);
 		foreach (string star in new[] { "CompletedStar", "TimeStar", "ScrapStar" })
