@@ -146,7 +146,7 @@ public class CameraScrolling : MonoBehaviour {
 	/// </summary>
 	/// <returns><c>true</c>, if using intro camera, <c>false</c> otherwise.</returns>
 	public bool UsingIntroCamera() {
-		return m_timeUsedIntroCameraSoFar < m_timeOnIntroCamera;
+		return m_useIntroCamera && m_timeUsedIntroCameraSoFar < m_timeOnIntroCamera;
 	}
 
 	/// <summary>

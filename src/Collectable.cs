@@ -43,6 +43,7 @@ public class Collectable : MonoBehaviour
 
     private bool m_magnetAbsorb = false;
     private HermesController m_player;
+    private Vector3 m_placedPosition;
 
     void Awake()
     {
@@ -58,6 +59,7 @@ public class Collectable : MonoBehaviour
     void Start()
     {
         m_rotationAxis = new Vector3(1.0f, 0.5f, 0.5f);
+        m_placedPosition = transform.localPosition;
         m_collider = GetComponent<Collider>();
         Renderer[] rends = GetComponentsInChildren<Renderer>();
         if (rends.Length > 0)
@@ -154,6 +156,7 @@ public class Collectable : MonoBehaviour
 
     public void Reset()
     {
+        transform.localPosition = m_placedPosition;
         m_collider.enabled = true;
         m_renderer.enabled = true;
         if (m_ghostVersion)

@@ -16,7 +16,7 @@ public class CombineMeshScript : MonoBehaviour {
 	
 		MeshFilter[] meshFilters = GetComponentsInChildren<MeshFilter>();
 
-		CombineInstance[] combine = new CombineInstance[meshFilters.Length];
+		CombineInstance[] combine = new CombineInstance[meshFilters.Length - 1];
 		
 		// GetComponentsInChildren returns this object's own MeshFilter first, so starting at 1
 		// keeps it from being merged into itself or deactivated.
@@ -26,9 +26,9 @@ public class CombineMeshScript : MonoBehaviour {
 		{
 			MeshFilter mf = meshFilters[i] as MeshFilter;
 			
-			combine[i].mesh = mf.sharedMesh;
-			// The world matrix is used, so vertices land in world space inside this object's mesh.
-			combine[i].transform = mf.transform.localToWorldMatrix;
+			combine[i - 1].mesh = mf.sharedMesh;
+			// Relative to this object, whose own transform then places the merged mesh in the world.
+			combine[i - 1].transform = transform.worldToLocalMatrix * mf.transform.localToWorldMatrix;
 			
 			meshFilters[i].gameObject.active = false;
 			

@@ -39,9 +39,9 @@ public class Goo : MonoBehaviour {
 		float length = relative.magnitude;
 		
 		csp.transform.localScale = new Vector3(1.0f, length, 1.0f);
-		// Turns the unit-height collider about Z by the angle between the strand and world up. A
-		// horizontal strand gives acos(0) = 90°, so the rotation is -90°.
-		csp.transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (-180.0f / Mathf.PI) * Mathf.Acos(Vector3.Dot(relative.normalized, new Vector3(0.0f, 1.0f, 0.0f)))));//quaternion.fromto
+		// Turns the unit-height collider about Z by the strand's signed angle from world up. A
+		// strand running right gives atan2(1, 0) = 90°, so the rotation is -90°; one running left, +90°.
+		csp.transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (-180.0f / Mathf.PI) * Mathf.Atan2(relative.x, relative.y)));//quaternion.fromto
 		// The collider is centred on the midpoint of the strand, which its stretched height then
 		// spans.
 		csp.transform.position = m_startPosition.position + relative.normalized * length/2;

@@ -38,7 +38,7 @@ public class HazardGenerator : MonoBehaviour
 				col.transform.localScale = new Vector3(1.0f, lengthOfEmitter, 1.0f);
 				// The same fit as the collider in Goo: unit height scaled to the gap, turned about
 				// Z by the gap's angle to world up, and centred between the emitters.
-				col.transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (-180.0f / Mathf.PI) * Mathf.Acos(Vector3.Dot(relative.normalized, new Vector3(0.0f, 1.0f, 0.0f)))));//quaternion.fromto
+				col.transform.rotation = Quaternion.Euler(new Vector3(0.0f, 0.0f, (-180.0f / Mathf.PI) * Mathf.Atan2(relative.x, relative.y)));//quaternion.fromto
 				col.transform.position = m_emitters[0].transform.position + relative.normalized * lengthOfEmitter/2;
 			}
 		}

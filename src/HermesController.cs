@@ -228,7 +228,7 @@ public class HermesController : PlayerController
 			// x
 			if (!RFMath.ApproxEquals(m_movement.m_inAirVelocity.x, 0.0f))
 			{
-				calculatedInertialVelocity.x = m_movement.m_inAirVelocity.x * m_movement.m_speed;
+				calculatedInertialVelocity.x = m_movement.m_inAirVelocity.x;
 			}
 			else if (m_movement.m_direction.x > 0.0f)
 			{
@@ -976,8 +976,9 @@ public class HermesController : PlayerController
 		
 		m_movement.m_collisionFlags = m_controller.Move( (controllerMoveChange) );
 
-		// this was added for when you pick up powerups
-		m_movement.m_velocity = (transform.position - oldChangeInPosition) / Time.deltaTime;
+		// this was added for when you pick up powerups; a paused frame keeps the last velocity
+		if (Time.deltaTime > 0.0f)
+			m_movement.m_velocity = (transform.position - oldChangeInPosition) / Time.deltaTime;
 		
 		
 		

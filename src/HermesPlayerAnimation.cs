@@ -107,7 +107,7 @@ public class HermesPlayerAnimation : MonoBehaviour
 		
 		if( controller.IsPlayingIntro() )
 		{
-			if(m_introEffectGameObject == null)
+			if(m_introEffect && m_introEffectGameObject == null)
 			{
 				CreateIntroEffect();
 			}

@@ -32,6 +32,7 @@ public class LevelEnd : MonoBehaviour
 		if(m_cameraComponent.UsingIntroCamera())
 		{
 			m_performingOutro = false;
+			m_timeOutroCamUsed = 0.0f;
 		}
 
 		if(m_performingOutro && m_timeOutroCamUsed < m_cameraComponent.m_timeOnOutroCamera)

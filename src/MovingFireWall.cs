@@ -59,11 +59,11 @@ public class MovingFireWall : MonoBehaviour
 			float val;
 			if(m_compareX)
 			{
-				val = m_player.transform.position.x - transform.position.x;
+				val = (m_player.transform.position.x - transform.position.x) * m_translationDirection.x;
 			}
 			else
 			{
-				val = m_player.transform.position.y - transform.position.y;
+				val = (m_player.transform.position.y - transform.position.y) * m_translationDirection.y;
 			}
 			
 			if(val < kMinDiff)

@@ -14,7 +14,7 @@ public class PulsatingFireWall : MonoBehaviour
 	void Update()
 	{
 		float time = Time.time % 2;
-		if(time > 1)
+		if(time < 1)
 		{
 			transform.position = (m_endPosition - m_startPosition)*time + m_startPosition;	
 		}

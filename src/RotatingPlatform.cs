@@ -56,6 +56,13 @@ public class RotatingPlatform : MonoBehaviour
 			}
 			else
 			{
+				// Euler angles wrap into 0..360, so one turned back below 0 reads near 360: read each
+				// within half a turn of the middle of its range.
+				Vector3 midAngles = (m_startAngles + m_endAngles) / 2;
+				if(curAngles.x > midAngles.x + 180) curAngles.x -= 360;
+				if(curAngles.y > midAngles.y + 180) curAngles.y -= 360;
+				if(curAngles.z > midAngles.z + 180) curAngles.z -= 360;
+				
 				if( (m_axis.x > 0 && curAngles.x < m_startAngles.x) ||
 					(m_axis.y > 0 && curAngles.y < m_startAngles.y) ||
 					(m_axis.z > 0 && curAngles.z < m_startAngles.z) )

@@ -170,12 +170,19 @@ public class Treadmill : MonoBehaviour
             }
         }
 		
-		for(int i = 0; i < m_removeArray.Count; ++i)
+		for(int i = m_removeArray.Count - 1; i >= 0; --i)
         {
             m_availableObstacles.Add( (GameObject)m_obstacleArray[(int)m_removeArray[i]] );
             m_obstacleArray.RemoveAt( (int)m_removeArray[i] );
 		}
         m_removeArray.Clear();
+
+		for(int i = m_removeCollectableArray.Count - 1; i >= 0; --i)
+        {
+            m_availableCollectables.Add( (GameObject)m_collectableArray[(int)m_removeCollectableArray[i]] );
+            m_collectableArray.RemoveAt( (int)m_removeCollectableArray[i] );
+		}
+        m_removeCollectableArray.Clear();
 		
 		m_obstacleSpawnTimer += deltaTime;
 

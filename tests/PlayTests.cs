@@ -281,4 +281,34 @@ public class PlayTests
 		Assert.True(lives.Count >= 3, seen);
 		Assert.True(lives.Exists(life => life.IndexOf("Scrap6") >= 0 && life.IndexOf("Scrap6") < 5), seen);
 	}
+
+	// Scrap that scrolls past without being taken goes back to wait, so a long life keeps getting scrap after
+	// all six pieces have come once.
+	[Fact]
+	public void TheTreadmillBringsBackTheScrapThatScrolledPast()
+	{
+		Play.InLevel("LevelD_Hell");
+		Treadmill treadmill = null;
+		int arrivals = 0, most = 0;
+		HashSet<string> coming = new HashSet<string>();
+		for (int step = 0; step < 120; ++step)
+		{
+			Play.Do("hold right+jump 0.5");
+			Treadmill now = (Treadmill)Object.FindObjectOfType(typeof(Treadmill));
+			if (now != treadmill)
+			{
+				treadmill = now;
+				arrivals = 0;
+				coming.Clear();
+			}
+			foreach (Collectable piece in Object.FindObjectsOfType(typeof(Collectable)))
+			{
+				if (piece.transform.position.x <= 14.0f || piece.transform.position.y <= -10.0f)
+					coming.Remove(piece.name);
+				else if (coming.Add(piece.name))
+					most = Mathf.Max(most, ++arrivals);
+			}
+		}
+		Assert.True(most > 6, "the most scrap that came in one life: " + most);
+	}
 }

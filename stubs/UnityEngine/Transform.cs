@@ -50,6 +50,18 @@ namespace UnityEngine
 			}
 		}
 
+		public Matrix4x4 worldToLocalMatrix
+		{
+			get
+			{
+				Vector3 s = m_localScale;
+				Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f / s.x, 1f / s.y, 1f / s.z))
+					* Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(m_localRotation), Vector3.one)
+					* Matrix4x4.TRS(-m_localPosition, Quaternion.identity, Vector3.one);
+				return m_parent is null ? m : m * m_parent.worldToLocalMatrix;
+			}
+		}
+
 		// Keeps the world position, rotation and scale, as Unity does.
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
 
