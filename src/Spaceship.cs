@@ -282,9 +282,9 @@ public class Spaceship : MonoBehaviour
                 float fromTimeScale = Mathf.Abs(1 - distFromGalaxy / totalDistFromGalaxy);
                 this.transform.localScale = new Vector3(0.01f * fromTimeScale, 0.01f * fromTimeScale, 0.01f * fromTimeScale);
 
-                // The value reaches 1 only when the remaining distance is 0, which the clamped
-                // Lerp gives once m_timeTowardsPlanetSoFar reaches m_timeToReachPlanet.
-                if (fromTimeScale >= 1)
+                // The glide ends once its time has run out, as the approach does; the remaining
+                // distance is not tested, since rounding in Lerp can leave a tiny one.
+                if (m_timeTowardsPlanetSoFar >= m_timeToReachPlanet)
                 {
                     SetState(State.OrientingCorrectly);
                 }

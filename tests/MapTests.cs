@@ -184,6 +184,22 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheShipLeavesAPlanetWhereverItStandsAndTheMapComesBack()
+	{
+		ToMap("levelSelect", 1);
+		foreach (Star star in Object.FindObjectsOfType(typeof(Star)))
+			if (star.name == "Planet1")
+				star.transform.position = new Vector3(-4.0f, 3.3f, 0.0f);
+		Play.Do("tap Planet1");
+		Until("button Back \"Back\"");
+		Play.Do("tap Back");
+		string screen = Until("button Planet1\n");
+		Assert.StartsWith("screen: GalaxySelection", screen);
+		Assert.Contains("button Planet1\n", screen);
+		Assert.False(GameObject.Find("Spaceship").GetComponent<Spaceship>().IsRetuningFromPlanet());
+	}
+
+	[Fact]
 	public void BackFromALevelReopensItsPlanet()
 	{
 		ToMap("levelSelect", 1);
