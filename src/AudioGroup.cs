@@ -26,6 +26,13 @@ public class AudioGroup
 		if(!audioSource)
 			return;
 		
+		// A group with no clips plays the source's own clip, as AudioPackage.Play does.
+		if(m_clipList.Length == 0)
+		{
+			randomPlayer.Play();
+			return;
+		}
+		
 		switch( m_type )
 		{
 		case EClipPickerType.kClipPickerType_Random:

@@ -106,6 +106,20 @@ public class AudioTests
 	}
 
 	[Fact]
+	public void ASequenceGroupWithNoClipsPlaysItsSourcesOwnClip()
+	{
+		Play.InLevel("LevelA");
+		AudioPackage jump = Game.Instance().GetPlayerObject().GetComponent<HermesController>().m_soundEffects.m_playerJump;
+		AudioSource source = jump.GetComponent<AudioSource>();
+		source.clip = jump.m_audioGroups[0].m_clipList[0];
+		jump.m_audioGroups[0].m_type = AudioGroup.EClipPickerType.kClipPickerType_Sequence;
+		jump.m_audioGroups[0].m_clipList = new AudioClip[0];
+		string output = Play.Do("hold jump 0.3");
+		Assert.DoesNotContain("ERROR", output);
+		Assert.True(source.isPlaying);
+	}
+
+	[Fact]
 	public void TheSoundZoneAndTheGravityMusicPlayForThePlayerAndTheTitlesMuteSilencesThem()
 	{
 		Play.Fresh();
