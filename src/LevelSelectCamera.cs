@@ -48,6 +48,7 @@ public class LevelSelectCamera : MonoBehaviour
             if (m_timeLerpedSoFar > m_timeToLerp)
             {
                 m_lerpingToAnchor = false;
+                transform.position = m_cameraAnchor;
             }
             else
             {

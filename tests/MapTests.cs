@@ -54,6 +54,7 @@ public class MapTests
 		Assert.Contains("text   South Title: Home Galaxy", screen);
 		Assert.DoesNotContain("Planet1", screen);
 		Assert.True((Camera.mainCamera.transform.position - new Vector3(0.0f, 40.0f, -20.0f)).magnitude < 0.01f);
+		Assert.Equal(GameObject.Find("North Galaxy CameraAnchor").transform.position, Camera.mainCamera.transform.position);	// right on its anchor
 		Play.Do("frames 300");	// the ship comes in after the camera
 		Assert.True((GameObject.Find("Spaceship").transform.position - anchor).magnitude < 1.5f);
 	}
