@@ -279,6 +279,7 @@ public class StoryFrame
 
         case State.ImageFadingUp:
             // force the image into the non-transition state
+            UIUtils.SetAlpha(m_fadeSprite, 0.0f);
             AdvanceFromImage();
             break;
 

@@ -68,6 +68,16 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void ATapWhileAPictureFadesUpShowsItClearWithItsText()
+	{
+		Play.Fresh();
+		OptionsOpen();
+		Play.Do("tap Story", "frames 5", "tap Skip", "frames 1");
+		Assert.Contains("(story, page 1 of 3)", Play.Screen());
+		Assert.Equal(0.0f, GameObject.Find("Story Fade").GetComponent<SimpleSprite>().color.a);
+	}
+
+	[Fact]
 	public void PlayOnAFirstRunShowsTheStoryThenTheMap()
 	{
 		Play.Fresh();
