@@ -62,6 +62,8 @@ public class Loop_Player : MonoBehaviour {
 		if (end != null)
 		{
 			endAudioVolume = end.volume;
+			if (fadeInTimeEnd > 0)
+				end.volume = 0;		// if fading in set the audio source volume to 0
 		}
 		Play();
 	}

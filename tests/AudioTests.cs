@@ -95,6 +95,7 @@ public class AudioTests
 		Assert.InRange(VolumeAfter(loop, 0.5f), 0.16f, 0.25f);	// squared fade in over a second
 		Assert.Equal(0.8f, start.volume);
 		Assert.False(end.isPlaying);							// six seconds' delay
+		Assert.Equal(0.0f, VolumeAfter(end, 0.0f));				// silent as it starts
 		Assert.InRange(VolumeAfter(end, 0.25f), 0.16f, 0.25f);	// squared fade in over half a second
 		VolumeAfter(end, 0.9f);
 		Assert.InRange(loop.volume / 0.8f, 0.5f, 0.6f);			// the loop's linear fade out over two seconds, with the end at full
