@@ -63,7 +63,7 @@ public class GenericDialogBox : UIScreen
 	private float m_fadeTimer;
 	private float m_titleFadeTimer;
 	private float m_bodyFadeTimer;
-	private Color m_tintingNone = Color.red;
+	private Color m_tintingNone = Color.white;
 	private Color m_tintingWarning = Color.red;
 	private Color m_tintingPurchase = new Color(0f, 0.6509804f, 1f, 1f);
 	private GenericDialogBox.ButtonLayout m_layout = GenericDialogBox.ButtonLayout.SingleSmall;

@@ -43,6 +43,7 @@ public class MapTests
 	public void AnOpenGalaxyIsFlownTo()
 	{
 		ToMap("TotalValueOfCollectablesSecured", MapScene.NorthGalaxyScrap);
+		Assert.Equal(Color.white, Game.Instance().GetUIScreenManager().m_genericDialogScreen.m_backdrop.color);	// a tip is not tinted
 		Play.Do("tap OK");	// the tip for the galaxy just opened
 		Until("button North\n");
 		Play.Do("tap North", "frames 30");
