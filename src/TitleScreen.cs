@@ -964,6 +964,8 @@ public class TitleScreen : UIScreen
 			break;
 		case State.ButtonsAppear:
 			break;
+		case State.ShopButtonAppear:
+			break;
 		case State.Idle:
 			break;
 		case State.GoToGalaxyMap:
