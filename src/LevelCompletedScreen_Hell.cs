@@ -344,7 +344,7 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
 		        
 		        m_hellScrapStar.SetState(StarIcon.State.BlossomingUp);
                 //if we got a new star we want to play this sound
-                if (null != m_badgeAwardClip)
+                if (null != m_badgeAwardClip && (m_statAllHellScrap == StatState.NewHadOldStar || m_statAllHellScrap == StatState.NewDidntHaveOldStar))
                 {
                     AudioSource source = Game.Instance().GetUIScreenManager().GetUIAudioSource();
                     source.PlayOneShot(m_badgeAwardClip);
