@@ -89,12 +89,12 @@ public class Metronome : MonoBehaviour
 	private void Start()
 	{
 		m_AudioSource = this.GetComponent<AudioSource>();
-		m_AudioSource.loop = true;
 		
 		if (!m_AudioSource)
 		{
 			Debug.LogError("Metronome not given an music track");	
 		}
+		m_AudioSource.loop = true;
 	
 		// Seconds per beat: 60 BPM gives 1.0 s and 120 BPM gives 0.5 s. With four ticks per beat,
 		// a tick at 60 BPM is 0.25 s.
