@@ -505,6 +505,7 @@ public class GameScreen : UIScreen
 		}
 
 		m_DPad.SetControlLayoutIndex( nScheme );
+		m_activeButtonLayout = m_DPad.GetControlLayoutIndex();
 		Game.Instance().SetCurrentControlScheme( m_DPad.GetControlLayoutIndex() );
 
 		SetPanelsHidden(true);
