@@ -95,6 +95,7 @@ public class AudioTests
 		Assert.InRange(VolumeAfter(loop, 0.5f), 0.16f, 0.25f);	// squared fade in over a second
 		Assert.Equal(0.8f, start.volume);
 		Assert.False(end.isPlaying);							// six seconds' delay
+		Assert.Equal(0.0f, VolumeAfter(end, 0.0f));				// silent as it starts
 		Assert.InRange(VolumeAfter(end, 0.25f), 0.16f, 0.25f);	// squared fade in over half a second
 		VolumeAfter(end, 0.9f);
 		Assert.InRange(loop.volume / 0.8f, 0.5f, 0.6f);			// the loop's linear fade out over two seconds, with the end at full
@@ -103,6 +104,20 @@ public class AudioTests
 		Play.Do("frames 100");									// faded out, the loop plays to its end and stops
 		Assert.False(loop.loop);
 		Assert.False(loop.isPlaying);
+	}
+
+	[Fact]
+	public void ASequenceGroupWithNoClipsPlaysItsSourcesOwnClip()
+	{
+		Play.InLevel("LevelA");
+		AudioPackage jump = Game.Instance().GetPlayerObject().GetComponent<HermesController>().m_soundEffects.m_playerJump;
+		AudioSource source = jump.GetComponent<AudioSource>();
+		source.clip = jump.m_audioGroups[0].m_clipList[0];
+		jump.m_audioGroups[0].m_type = AudioGroup.EClipPickerType.kClipPickerType_Sequence;
+		jump.m_audioGroups[0].m_clipList = new AudioClip[0];
+		string output = Play.Do("hold jump 0.3");
+		Assert.DoesNotContain("ERROR", output);
+		Assert.True(source.isPlaying);
 	}
 
 	[Fact]

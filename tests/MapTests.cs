@@ -43,6 +43,7 @@ public class MapTests
 	public void AnOpenGalaxyIsFlownTo()
 	{
 		ToMap("TotalValueOfCollectablesSecured", MapScene.NorthGalaxyScrap);
+		Assert.Equal(Color.white, Game.Instance().GetUIScreenManager().m_genericDialogScreen.m_backdrop.color);	// a tip is not tinted
 		Play.Do("tap OK");	// the tip for the galaxy just opened
 		Until("button North\n");
 		Play.Do("tap North", "frames 30");
@@ -54,6 +55,7 @@ public class MapTests
 		Assert.Contains("text   South Title: Home Galaxy", screen);
 		Assert.DoesNotContain("Planet1", screen);
 		Assert.True((Camera.mainCamera.transform.position - new Vector3(0.0f, 40.0f, -20.0f)).magnitude < 0.01f);
+		Assert.Equal(GameObject.Find("North Galaxy CameraAnchor").transform.position, Camera.mainCamera.transform.position);	// right on its anchor
 		Play.Do("frames 300");	// the ship comes in after the camera
 		Assert.True((GameObject.Find("Spaceship").transform.position - anchor).magnitude < 1.5f);
 	}
@@ -181,6 +183,22 @@ public class MapTests
 		ToMap("levelSelect", 1, "LevelACompletedStar", 1, "LevelCCompletedStar", 1);
 		Play.Do("tap Planet1");
 		Assert.DoesNotContain("Bonus", Until("button Back \"Back\""));
+	}
+
+	[Fact]
+	public void TheShipLeavesAPlanetWhereverItStandsAndTheMapComesBack()
+	{
+		ToMap("levelSelect", 1);
+		foreach (Star star in Object.FindObjectsOfType(typeof(Star)))
+			if (star.name == "Planet1")
+				star.transform.position = new Vector3(-4.0f, 3.3f, 0.0f);
+		Play.Do("tap Planet1");
+		Until("button Back \"Back\"");
+		Play.Do("tap Back");
+		string screen = Until("button Planet1\n");
+		Assert.StartsWith("screen: GalaxySelection", screen);
+		Assert.Contains("button Planet1\n", screen);
+		Assert.False(GameObject.Find("Spaceship").GetComponent<Spaceship>().IsRetuningFromPlanet());
 	}
 
 	[Fact]
