@@ -282,6 +282,21 @@ public class PlayTests
 		Assert.True(lives.Exists(life => life.IndexOf("Scrap6") >= 0 && life.IndexOf("Scrap6") < 5), seen);
 	}
 
+	// A spinner that swings between 0 and 60 degrees turns back at 0, where its angle wraps round to 360.
+	[Fact]
+	public void ASpinnerStartingAtZeroSwingsBackAtIt()
+	{
+		Play.InLevel("LevelA");
+		RotatingPlatform spinner = GameObject.Find("Spinner").GetComponent<RotatingPlatform>();
+		spinner.m_startAngles = Vector3.zero;
+		for (int step = 0; step < 24; ++step)
+		{
+			Play.Do("frames 15");
+			float z = spinner.transform.eulerAngles.z;
+			Assert.True(z < 65.0f || z > 355.0f, "the spinner has turned to " + z);
+		}
+	}
+
 	// Scrap that scrolls past without being taken goes back to wait, so a long life keeps getting scrap after
 	// all six pieces have come once.
 	[Fact]
