@@ -188,7 +188,7 @@ public class Interactables  {
 				Touch touch = Input.GetTouch (i);
 				touchState.mPosition = touch.position;
 				
-				if (touch.phase == TouchPhase.Began) {
+				if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved || touch.phase == TouchPhase.Stationary) {
 					touchState.mState = TouchState.eTouchState.Begin;
 				}
 				if (touch.phase == TouchPhase.Ended) {

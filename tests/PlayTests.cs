@@ -152,6 +152,19 @@ public class PlayTests
 		Play.Do("frames 150");		// the camera settled: the Switch (x 3, y 3.2) is at about (540, 290) on the screen
 		Assert.Equal("SwitchLight: On\nSwitchLight: Off\n", Play.Do("touch 540 290 0.5"));
 		Assert.Equal("", Play.Do("touch 100 100 0.5"));		// nothing there
+
+		// a finger on the phone's screen: held (stationary, then moved) it keeps the Switch on until it is lifted
+		Vector2 at = new Vector2(540, 290);
+		Input.SetTouches(new Touch(0, at, TouchPhase.Began));
+		string held = Play.Do("frames 1");
+		Input.SetTouches(new Touch(0, at, TouchPhase.Stationary));
+		held += Play.Do("frames 10");
+		Input.SetTouches(new Touch(0, at, TouchPhase.Moved));
+		held += Play.Do("frames 5");
+		Assert.Equal("SwitchLight: On\n", held);
+		Input.SetTouches(new Touch(0, at, TouchPhase.Ended));
+		Assert.Equal("SwitchLight: Off\n", Play.Do("frames 1"));
+		Input.SetTouches();
 	}
 
 	// From the spawn point to x 36.5, past the PushField, standing.
