@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;					// TryParse
-using System.Globalization;		// DateTimeFormatInfo, DateTimeStyles
+using System.Globalization;		// DateTimeFormatInfo, DateTimeStyles, CultureInfo
 
 public class InventoryItem
 {
@@ -119,7 +119,7 @@ public class InventoryItem
 		itemString += "-";
 		itemString += m_count.ToString();
 		itemString += "-";
-		itemString += m_timeStamp.ToString();
+		itemString += m_timeStamp.ToString( CultureInfo.InvariantCulture );
 		return itemString;
 	}
 
@@ -135,6 +135,6 @@ public class InventoryItem
 		m_itemType 	= (EItemType)Enum.Parse(typeof(EItemType), s2[0]);
 		uint count 	= System.Convert.ToUInt32( s2[1] );
 		m_count		= System.Convert.ToInt32( count );
-		m_timeStamp	= System.Convert.ToDateTime( s2[2] );
+		m_timeStamp	= System.Convert.ToDateTime( s2[2], CultureInfo.InvariantCulture );
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -241,6 +242,29 @@ public class StoreTests
 		Assert.Equal(7, Count(InventoryItem.EItemType.Magnet));
 		Play.Restart();
 		Assert.Equal(7, Count(InventoryItem.EItemType.Magnet));
+	}
+
+	[Fact]
+	public void AStoredSaveComesBackOnAPhoneWhoseDatesHaveDashes()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("nl-NL");		// dates written as 18-12-2026
+		try
+		{
+			ToStore(1000);
+			Play.Do("tap Tab", "frames 5");
+			Buy("Magnet", "Space Bucks");
+			Saved();
+
+			File.Delete(PrefsFile);
+			Play.Restart();
+			Until(Restored);
+			Assert.Equal(7, Count(InventoryItem.EItemType.Magnet));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
