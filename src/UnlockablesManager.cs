@@ -69,14 +69,14 @@ public class UnlockablesManager {
 
     /// <summary>
     /// Reads the remaining amounts as they stand, so it has to run before
-    /// UpdateUnlockablesOnLevelExit subtracts and removes them. An entry is queued only when the
-    /// new scrap is strictly greater than what remains. For example, 20 remaining with 20 secured
-    /// queues nothing, while 21 secured does.
+    /// UpdateUnlockablesOnLevelExit subtracts and removes them. An entry is queued when the new
+    /// scrap reaches what remains. For example, 20 remaining with 20 secured queues it, while 19
+    /// secured does not.
     /// </summary>
     public void PopulateUnlockablesQueue(int newCollectablesSecured, bool isInfernoScrap) {
         // Add galaxy unlocks
         foreach (UnlockData galaxy in m_galaxyUnlockData) {
-            if (galaxy.m_requriesInfernoScrap == isInfernoScrap && galaxy.m_scrapRequiredToUnlock < newCollectablesSecured) {
+            if (galaxy.m_requriesInfernoScrap == isInfernoScrap && galaxy.m_scrapRequiredToUnlock <= newCollectablesSecured) {
                 Unlockable newGalaxyUnlock = new Unlockable(UnlockType.Galaxy, galaxy.m_unlockName);
                 this.m_unlockablesQueue.Add(newGalaxyUnlock);
             }
@@ -84,7 +84,7 @@ public class UnlockablesManager {
 
         // Add planet unlocks
         foreach (UnlockData planet in m_planetUnlockData) {
-            if (planet.m_requriesInfernoScrap == isInfernoScrap && planet.m_scrapRequiredToUnlock < newCollectablesSecured) {
+            if (planet.m_requriesInfernoScrap == isInfernoScrap && planet.m_scrapRequiredToUnlock <= newCollectablesSecured) {
                 Unlockable newPlanetUnlock = new Unlockable(UnlockType.Planet, planet.m_unlockName);
                 this.m_unlockablesQueue.Add(newPlanetUnlock);
             }

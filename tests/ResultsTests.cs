@@ -190,6 +190,15 @@ public class ResultsTests
 	}
 
 	[Fact]
+	public void ScrapThatMeetsAThresholdExactlyTellsItsUnlock()
+	{
+		// 8 scrap so far: Glacier (20) wants exactly the 12 that LevelA brings.
+		FromMap("1 - 1", "TotalValueOfCollectablesSecured", 8, "LevelBCompletedStar", 1);
+		Play.Do("hold right 27");
+		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier", "Inferno level unlocked!" }, Notices());
+	}
+
+	[Fact]
 	public void EachUnlockIsToldOnceAndNoBonusIsOfferedBeforeTheStarIsDone()
 	{
 		FromMap("1 - 1", "TotalValueOfCollectablesSecured", 9, "LevelBCompletedStar", 1);
