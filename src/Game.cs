@@ -82,7 +82,7 @@ public class Game : MonoBehaviour
 	
 	private int			m_curLevelId = -1;
 
-	private string		m_bonusLevelName;			// name of the bonus level to be unlocked
+	private string		m_bonusLevelName = string.Empty;	// name of the bonus level to be unlocked
 	
 	List<string> 	m_levelsInThisStar = new List<string>();		// List of level names for current star
 	
@@ -305,6 +305,18 @@ public class Game : MonoBehaviour
 
 	public void SetNumCollectablesInLevel(string levelName, int numCollectables, int valueOfCollectables)
 	{
+		// the getters read the map, so it takes the counts too (a level new to it gets no names, as when it was missing)
+		if(!m_levelNameToLevelInfo.ContainsKey(levelName))
+		{
+			LevelInfoForMap newMapInfo = new LevelInfoForMap();
+			newMapInfo.m_fancyNameOfGame = string.Empty;
+			newMapInfo.m_numericalLevelName = string.Empty;
+			newMapInfo.m_youtubeURL = string.Empty;
+			m_levelNameToLevelInfo.Add(levelName, newMapInfo);
+		}
+		m_levelNameToLevelInfo[levelName].m_numCollectablesInLevel = numCollectables;
+		m_levelNameToLevelInfo[levelName].m_valueOfCollectablesInLevel = valueOfCollectables;
+
 		foreach(LevelInfo levelInfo in m_levelInfos)
 		{
 			if(levelInfo.m_levelName.CompareTo(levelName) == 0)
@@ -345,7 +357,11 @@ public class Game : MonoBehaviour
 
 	public int GetNumCollectablesInLevel(string whichLevel)
 	{
-		return m_levelNameToLevelInfo[whichLevel].m_numCollectablesInLevel;
+		if(m_levelNameToLevelInfo.ContainsKey(whichLevel))
+		{
+			return m_levelNameToLevelInfo[whichLevel].m_numCollectablesInLevel;
+		}
+		return 0;
 	}
 
 	public int GetValueOfCollectablesInLevel(string whichLevel)
@@ -359,7 +375,11 @@ public class Game : MonoBehaviour
 
 	public float GetParTimeInLevel(string whichLevel)
 	{
-		return m_levelNameToLevelInfo[whichLevel].m_parTimeInSeconds;
+		if(m_levelNameToLevelInfo.ContainsKey(whichLevel))
+		{
+			return m_levelNameToLevelInfo[whichLevel].m_parTimeInSeconds;
+		}
+		return 0.0f;
 	}
 
 	public string GetLevelFancyName(string whichLevel)

@@ -128,6 +128,24 @@ public class ResultsTests
 	}
 
 	[Fact]
+	public void TheLevelFiguresFollowWhatALevelReportsAndAnUnknownLevelGetsDefaults()
+	{
+		Play.Fresh();
+		Game game = Game.Instance();
+		Assert.False(game.HasBonusLevel());		// no star chosen yet
+		Assert.Equal(0.0f, game.GetParTimeInLevel("LevelZ"));
+		Assert.Equal(0, game.GetNumCollectablesInLevel("LevelZ"));
+		game.SetNumCollectablesInLevel("LevelZ", 4, 9);
+		Assert.Equal(4, game.GetNumCollectablesInLevel("LevelZ"));
+		Assert.Equal(9, game.GetValueOfCollectablesInLevel("LevelZ"));
+		Assert.Equal("", game.GetLevelFancyName("LevelZ"));
+		game.SetNumCollectablesInLevel("LevelA", 9, 20);
+		Assert.Equal(9, game.GetNumCollectablesInLevel("LevelA"));
+		Assert.Equal(20, game.GetValueOfCollectablesInLevel("LevelA"));
+		Assert.Equal(35.0f, game.GetParTimeInLevel("LevelA"));
+	}
+
+	[Fact]
 	public void TheSkipButtonEndsTheCountUpAtOnce()
 	{
 		Play.InLevel("LevelA");
