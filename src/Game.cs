@@ -610,13 +610,13 @@ public class Game : MonoBehaviour
 		return m_curPlanetName;
 	}
 
-	// wrapper function to avoid using the wrong version of BroadcastMessage that doesn't recurse through children
+	// sends to every active object once, children included (all of them are found, so a broadcast from each would repeat it)
 	public static void BroadcastMessageToAll(string funcName, object funcParam)
 	{
 		Object[] allgo = GameObject.FindObjectsOfType(typeof(GameObject));
 		foreach(GameObject go in allgo)
 		{
-			go.BroadcastMessage(funcName, funcParam, SendMessageOptions.DontRequireReceiver);
+			go.SendMessage(funcName, funcParam, SendMessageOptions.DontRequireReceiver);
 		}				
 	}
 	

@@ -63,6 +63,28 @@ public class PlayTests
 		Assert.DoesNotContain("button Right", screen);
 	}
 
+	// Counts the level start and exit messages that reach its object.
+	class MessageCount : MonoBehaviour
+	{
+		public int m_starts;
+		public int m_exits;
+		void OnLevelStart(int level) { ++m_starts; }
+		void LevelExit() { ++m_exits; }
+	}
+
+	[Fact]
+	public void ALevelsStartAndExitReachAnObjectInsideAnotherOnce()
+	{
+		Play.InLevel("LevelA");
+		// the Game's OpenFeint object, kept from level to level, is a child of the Game's
+		MessageCount count = Game.Instance().GetComponentInChildren<OpenFeintControllerBasic>().gameObject.AddComponent<MessageCount>();
+		Game.Instance().LoadLevel("LevelB");
+		Play.Do("frames 120");
+		Assert.Equal("LevelB", Application.loadedLevelName);
+		Assert.Equal(1, count.m_exits);
+		Assert.Equal(1, count.m_starts);
+	}
+
 	[Fact]
 	public void TheKeysWalkJumpAndInertiaTurnsGravityOff()
 	{
