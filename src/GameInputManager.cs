@@ -105,6 +105,7 @@ public class GameInputManager
 		internal bool[]						m_button = new bool[(int)eButtonType.Max];
 		internal bool[]						m_buttonDown = new bool[(int)eButtonType.Max];
 		internal bool[]						m_buttonUp = new bool[(int)eButtonType.Max];
+		internal bool[]						m_touchPadButton = new bool[(int)eButtonType.Max];	// last touch pad state, for down and up
 		
 		internal int						m_mouseTouchEmulationCount;
 		internal cTouch[]					m_mouseTouchEmulation = new cTouch[(int)eButtonMouse.Max];
@@ -393,12 +394,18 @@ public class GameInputManager
 			state.m_axisRaw[0] = dpad.GetDirection().x;
 			state.m_button[0] = dpad.IsJumpPressed();
 			state.m_button[1] = dpad.IsInertiaPressed();
+			for(int button=0; button<(int)eButtonType.LastPhysicalButton; ++button)
+			{
+				state.m_buttonDown[button] = state.m_button[button] && !state.m_touchPadButton[button];
+				state.m_buttonUp[button] = !state.m_button[button] && state.m_touchPadButton[button];
+				state.m_touchPadButton[button] = state.m_button[button];
+			}
 		}
 	}
 
 	void SendInputToListeners()
 	{
-		foreach (GameInputListener i in m_inputListeners)
+		foreach (GameInputListener i in m_inputListeners.ToArray())	// a listener may unregister while handling its input
 		{
 			i.m_gameObject.BroadcastMessage(i.m_function, m_inputState[(int)i.m_context] , SendMessageOptions.DontRequireReceiver);
 		}
