@@ -66,7 +66,7 @@ public class SaveManager {
 		//Read purchase managers info that are written everytime
 		PurchaseManager purchasesManager = Game.Instance().GetPurchasesManager();
 		int muteState = PlayerPrefs.GetInt("AudioMuted");
-		int controlScheme = PlayerPrefs.GetInt("ControlScheme");
+		int controlScheme = PlayerPrefs.GetInt("ControlScheme", -1);	// -1: none chosen yet, kept so
 		purchasesManager.ReadChunksBought();
 		
 		//Clear all save data
