@@ -128,6 +128,24 @@ public class ResultsTests
 	}
 
 	[Fact]
+	public void TheLevelFiguresFollowWhatALevelReportsAndAnUnknownLevelGetsDefaults()
+	{
+		Play.Fresh();
+		Game game = Game.Instance();
+		Assert.False(game.HasBonusLevel());		// no star chosen yet
+		Assert.Equal(0.0f, game.GetParTimeInLevel("LevelZ"));
+		Assert.Equal(0, game.GetNumCollectablesInLevel("LevelZ"));
+		game.SetNumCollectablesInLevel("LevelZ", 4, 9);
+		Assert.Equal(4, game.GetNumCollectablesInLevel("LevelZ"));
+		Assert.Equal(9, game.GetValueOfCollectablesInLevel("LevelZ"));
+		Assert.Equal("", game.GetLevelFancyName("LevelZ"));
+		game.SetNumCollectablesInLevel("LevelA", 9, 20);
+		Assert.Equal(9, game.GetNumCollectablesInLevel("LevelA"));
+		Assert.Equal(20, game.GetValueOfCollectablesInLevel("LevelA"));
+		Assert.Equal(35.0f, game.GetParTimeInLevel("LevelA"));
+	}
+
+	[Fact]
 	public void TheSkipButtonEndsTheCountUpAtOnce()
 	{
 		Play.InLevel("LevelA");
@@ -187,6 +205,15 @@ public class ResultsTests
 		Assert.Contains("text   Title: Bonus Level Unlocked", screen);
 		Play.Do("tap Yes", "frames 60");
 		Assert.Equal("Bonus0", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ScrapThatMeetsAThresholdExactlyTellsItsUnlock()
+	{
+		// 8 scrap so far: Glacier (20) wants exactly the 12 that LevelA brings.
+		FromMap("1 - 1", "TotalValueOfCollectablesSecured", 8, "LevelBCompletedStar", 1);
+		Play.Do("hold right 27");
+		Assert.Equal(new[] { "Galaxy unlocked: North Galaxy", "Planet unlocked: Glacier", "Inferno level unlocked!" }, Notices());
 	}
 
 	[Fact]
