@@ -105,7 +105,7 @@ public class GameInputManager
 		internal bool[]						m_button = new bool[(int)eButtonType.Max];
 		internal bool[]						m_buttonDown = new bool[(int)eButtonType.Max];
 		internal bool[]						m_buttonUp = new bool[(int)eButtonType.Max];
-		internal bool[]						m_touchPadButton = new bool[(int)eButtonType.Max];	// last touch pad state, for down and up
+		internal bool[]						m_touchPadButton = new bool[(int)eButtonType.Max];	// last frame's buttons, touch pad included, for down and up
 		
 		internal int						m_mouseTouchEmulationCount;
 		internal cTouch[]					m_mouseTouchEmulation = new cTouch[(int)eButtonMouse.Max];
@@ -377,6 +377,18 @@ public class GameInputManager
 		{
 			UpdateVirtualControls();
 		}
+		
+		// Down and up from the buttons as they now stand, the touch pad's included; with no finger left
+		// on the screen this still runs, so the last finger's lift reports the release.
+		if(m_supportTouch)
+		{
+			for(int button=0; button<(int)eButtonType.LastPhysicalButton; ++button)
+			{
+				state.m_buttonDown[button] = state.m_button[button] && !state.m_touchPadButton[button];
+				state.m_buttonUp[button] = !state.m_button[button] && state.m_touchPadButton[button];
+				state.m_touchPadButton[button] = state.m_button[button];
+			}
+		}
 	}
 
 	void UpdateVirtualControls()
@@ -394,12 +406,6 @@ public class GameInputManager
 			state.m_axisRaw[0] = dpad.GetDirection().x;
 			state.m_button[0] = dpad.IsJumpPressed();
 			state.m_button[1] = dpad.IsInertiaPressed();
-			for(int button=0; button<(int)eButtonType.LastPhysicalButton; ++button)
-			{
-				state.m_buttonDown[button] = state.m_button[button] && !state.m_touchPadButton[button];
-				state.m_buttonUp[button] = !state.m_button[button] && state.m_touchPadButton[button];
-				state.m_touchPadButton[button] = state.m_button[button];
-			}
 		}
 	}
 
