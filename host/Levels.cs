@@ -196,7 +196,7 @@ namespace Host
 			GameObject gravity = LevelParts.Block("GravityField", null, new Vector3(15.0f, 2.5f, 0.0f), new Vector3(4.0f, 5.0f, 2.0f), false, true);
 			GravityField gravityField = gravity.AddComponent<GravityField>();
 			gravityField.m_changeGravityTo = 40.0f;
-			gravityField.m_changeJumpHeightTo = 1.5f;
+			gravityField.m_changeJumpHeightTo = 0.75f;
 
 			// over the walkway: a jump into it turns gravity off, the player drifts up, bounces off the BounceWall
 			// (a SpecialWall) above it and drifts back down out of it

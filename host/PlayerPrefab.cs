@@ -34,6 +34,7 @@ namespace Host
 			HermesController hermes = player.AddComponent<HermesController>();
 			hermes.m_movement = new HermesController.Movement();
 			hermes.m_jump = new HermesController.Jumping();
+			hermes.m_jump.m_height = 2.0f;			// a tap jump's apex
 			hermes.m_jump.m_extraHeight = 1.5f;		// a longer jump hold rises this much higher
 			hermes.m_speedupThresholds = new HermesController.SpeedupThresholds[]
 			{

@@ -723,7 +723,7 @@ public class HermesController : PlayerController
 	{
 		// From the jump height and gravity we deduce the upwards speed
 		// for the character to reach at the apex.
-		return Mathf.Sqrt( targetJumpHeight * m_movement.m_gravity);
+		return Mathf.Sqrt( 2.0f * targetJumpHeight * m_movement.m_gravity);
 	}
 	
 	public virtual void DidJump()
