@@ -1,6 +1,8 @@
 // Starts the game through the host's own setup, with saved progress in a temporary file, and plays typed commands.
 using System;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -51,8 +53,22 @@ public static class Play
 		else
 			Restart();
 		Do("frames 300");
+		SavedToWeb();
 		Game.Instance().LoadLevel(level);
 		Do("frames 120");
+	}
+
+	// Runs frames, letting the save server answer in between, until SaveToWeb is idle (at most 10 seconds),
+	// so that what it prints lands before the test reads the output.
+	public static void SavedToWeb()
+	{
+		FieldInfo state = typeof(SaveToWeb).GetField("m_State", BindingFlags.Instance | BindingFlags.NonPublic);
+		for (int i = 0; i < 1000 && state.GetValue(Game.Instance().GetSaveToWeb()).ToString() != "Idle"; ++i)
+		{
+			Thread.Sleep(10);
+			Do("frames 1");
+		}
+		Assert.Equal("Idle", state.GetValue(Game.Instance().GetSaveToWeb()).ToString());
 	}
 
 	// Runs frames until the screen passes `done` (at most 30 seconds), and returns the screen.

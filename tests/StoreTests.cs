@@ -41,13 +41,6 @@ public class StoreTests
 		return PlayerPrefs.GetInt("SavedInventory", 0) == 1;
 	}
 
-	// Waits until SaveToWeb has finished talking to the save server.
-	static void Saved()
-	{
-		FieldInfo state = typeof(SaveToWeb).GetField("m_State", BindingFlags.Instance | BindingFlags.NonPublic);
-		Until(() => state.GetValue(Game.Instance().GetSaveToWeb()).ToString() == "Idle");
-	}
-
 	// A phone with nothing saved (and `bucks` Space Bucks earned), its first restore done, at the store.
 	static string ToStore(int bucks)
 	{
@@ -153,7 +146,7 @@ public class StoreTests
 		Assert.True(Game.Instance().GetPurchasesManager().HasInfernoPack());
 		Assert.Contains("GameChunkBought1 = 1", Play.Do("prefs"));
 		Assert.Contains("text   Inferno Status: Owned", Play.Screen());
-		Saved();
+		Play.SavedToWeb();
 		Assert.Contains(Device + "\t1|eNormalPack-1-eInfernoPack-1-eOuterRimPack-0-|", File.ReadAllText(SavesFile));
 
 		Play.Do("tap BuyBucks", "frames 30");
@@ -161,7 +154,7 @@ public class StoreTests
 		BillingAnswersPaid("spacebucks");
 		Play.Do("frames 200");
 		Assert.Contains("text   Space Bucks: 400", Play.Screen());
-		Saved();
+		Play.SavedToWeb();
 	}
 
 	[Fact]
@@ -177,7 +170,7 @@ public class StoreTests
 		Assert.Contains("text   Space Bucks: 700", screen);
 		Assert.Contains("ItemCount0 = 7", Play.Do("prefs"));
 		Assert.Contains("ItemType0 = Magnet", Play.Do("prefs"));
-		Saved();
+		Play.SavedToWeb();
 	}
 
 	[Fact]
@@ -223,13 +216,13 @@ public class StoreTests
 		Assert.Contains(Device + "\t\n", File.ReadAllText(SavesFile));
 		Play.Do("tap Tab", "frames 5");
 		Buy("Magnet", "Space Bucks");
-		Saved();
+		Play.SavedToWeb();
 		Play.Do("tap Tab", "frames 5");
 		Play.Do("tap Inferno", "frames 30");
 		Play.Do("tap App Store");
 		BillingAnswersPaid("infernolevelpack");
 		Play.Do("frames 30");
-		Saved();
+		Play.SavedToWeb();
 		Assert.Contains("eInfernoPack-1-eOuterRimPack-0-|Magnet-7-", File.ReadAllText(SavesFile));
 
 		// a new phone: nothing saved on it, the server keeps what it stored
@@ -254,7 +247,7 @@ public class StoreTests
 			ToStore(1000);
 			Play.Do("tap Tab", "frames 5");
 			Buy("Magnet", "Space Bucks");
-			Saved();
+			Play.SavedToWeb();
 
 			File.Delete(PrefsFile);
 			Play.Restart();
