@@ -58,17 +58,22 @@ public static class Play
 		Do("frames 120");
 	}
 
-	// Runs frames, letting the save server answer in between, until SaveToWeb is idle (at most 10 seconds),
-	// so that what it prints lands before the test reads the output.
-	public static void SavedToWeb()
+	// Runs frames, letting the save server answer in between, until `done` (at most 10 seconds).
+	public static void Until(Func<bool> done)
 	{
-		FieldInfo state = typeof(SaveToWeb).GetField("m_State", BindingFlags.Instance | BindingFlags.NonPublic);
-		for (int i = 0; i < 1000 && state.GetValue(Game.Instance().GetSaveToWeb()).ToString() != "Idle"; ++i)
+		for (int i = 0; i < 1000 && !done(); ++i)
 		{
 			Thread.Sleep(10);
 			Do("frames 1");
 		}
-		Assert.Equal("Idle", state.GetValue(Game.Instance().GetSaveToWeb()).ToString());
+		Assert.True(done());
+	}
+
+	// Waits until SaveToWeb has finished talking to the save server, so that what it prints lands before a test reads the output.
+	public static void SavedToWeb()
+	{
+		FieldInfo state = typeof(SaveToWeb).GetField("m_State", BindingFlags.Instance | BindingFlags.NonPublic);
+		Until(() => state.GetValue(Game.Instance().GetSaveToWeb()).ToString() == "Idle");
 	}
 
 	// Runs frames until the screen passes `done` (at most 30 seconds), and returns the screen.

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -25,17 +24,6 @@ public class StoreTests
 		get { return SystemInfo.deviceUniqueIdentifier + "," + Game.Instance().GetBundleIdentifier(); }
 	}
 
-	// Runs frames, letting the save server answer in between, until `done` (at most 10 seconds).
-	static void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); ++i)
-		{
-			Thread.Sleep(10);
-			Play.Do("frames 1");
-		}
-		Assert.True(done());
-	}
-
 	static bool Restored()
 	{
 		return PlayerPrefs.GetInt("SavedInventory", 0) == 1;
@@ -50,7 +38,7 @@ public class StoreTests
 			File.WriteAllText(BucksFile, bucks + "\n");
 			Play.Restart();
 		}
-		Until(Restored);
+		Play.Until(Restored);
 		Play.Do("frames 300", "tap Shop", "frames 30");
 		return Play.Screen();
 	}
@@ -229,7 +217,7 @@ public class StoreTests
 		File.Delete(PrefsFile);
 		Play.Restart();
 		Assert.False(Game.Instance().GetPurchasesManager().HasInfernoPack());
-		Until(Restored);
+		Play.Until(Restored);
 		Assert.True(Game.Instance().GetPurchasesManager().HasInfernoPack());
 		Assert.Contains("GameChunkBought1 = 1", Play.Do("prefs"));
 		Assert.Equal(7, Count(InventoryItem.EItemType.Magnet));
@@ -251,7 +239,7 @@ public class StoreTests
 
 			File.Delete(PrefsFile);
 			Play.Restart();
-			Until(Restored);
+			Play.Until(Restored);
 			Assert.Equal(7, Count(InventoryItem.EItemType.Magnet));
 		}
 		finally
@@ -273,12 +261,12 @@ public class StoreTests
 		foreach (string answer in answers)
 		{
 			Play.Fresh();
-			Until(Restored);
+			Play.Until(Restored);
 			string device = Device;
 			File.Delete(PrefsFile);
 			File.WriteAllText(SavesFile, device + "\t" + answer + "\n");
 			Play.Restart();
-			Until(Restored);
+			Play.Until(Restored);
 			Assert.False(Game.Instance().GetPurchasesManager().HasInfernoPack(), answer);
 			Assert.False(Game.Instance().GetPurchasesManager().GetGameChunkPurchased(7), answer);
 			Assert.Equal(1, Count(InventoryItem.EItemType.Magnet));
