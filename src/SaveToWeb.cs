@@ -107,8 +107,12 @@ public class SaveToWeb : MonoBehaviour {
                 ProcessSaveGame();
                 m_SaveGameData = string.Empty;
                 m_State = eSaveToWebState.Idle;
-                PlayerPrefs.SetInt("SavedInventory", 1);
-                PlayerPrefs.Save();
+                // a request that did not reach the server is tried again at the next start
+                if (string.IsNullOrEmpty(m_WWW.error))
+                {
+                    PlayerPrefs.SetInt("SavedInventory", 1);
+                    PlayerPrefs.Save();
+                }
                 Game.Instance().GetPurchasesManager().Init(Game.Instance().GetIsLiteVersion(), Game.Instance().GetIsAmazonVersion());
                 Debug.Log("SaveToWeb completed restoring save game from LorleTec.");
             }

@@ -226,6 +226,20 @@ public class StoreTests
 	}
 
 	[Fact]
+	public void ARestoreThatCannotReachTheServerIsTriedAgainAtTheNextStart()
+	{
+		Play.Fresh();
+		Play.SavedToWeb();
+		File.Delete(PrefsFile);
+		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "savegames.example=127.0.0.1:1");	// nothing listens there
+		GameHost.Boot();
+		Play.SavedToWeb();
+		Assert.False(Restored());
+		Play.Restart();
+		Play.Until(Restored);
+	}
+
+	[Fact]
 	public void AStoredSaveComesBackOnAPhoneWhoseDatesHaveDashes()
 	{
 		CultureInfo culture = CultureInfo.CurrentCulture;
