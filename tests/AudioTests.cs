@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -180,6 +181,9 @@ public class AudioTests
 		Assert.False(Obj("Piece3").active);
 		Assert.True(pile.active);
 		Assert.NotNull(pile.GetComponent<MeshFilter>().mesh);
+		// a piece keeps its place in the pile (0, -0.2), which the pile's own transform then puts in the world
+		List<CombineInstance> merged = (List<CombineInstance>)typeof(Mesh).GetField("combined", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pile.GetComponent<MeshFilter>().mesh);
+		Assert.True((merged[merged.Count - 1].transform.MultiplyPoint(Vector3.zero) - new Vector3(0.0f, -0.2f, 0.0f)).magnitude < 0.001f);
 
 		Play.Do("frames 60");	// scaled out; the burst's particles are done
 		Assert.Equal(0.0f, Obj("Junk2").transform.localScale.x);

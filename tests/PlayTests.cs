@@ -371,4 +371,49 @@ public class PlayTests
 		}
 		Assert.True(most > 6, "the most scrap that came in one life: " + most);
 	}
+
+	// A strand or a beam whose far end lies up to the left: its collider is turned along it, not mirrored.
+	[Fact]
+	public void AStrandOrBeamRunningUpToTheLeftHasItsColliderAlongIt()
+	{
+		Play.InLevel("LevelA");
+		foreach (string name in new[] { "Goo", "HazardBeam" })
+		{
+			GameObject copy = (GameObject)Object.Instantiate(GameObject.Find(name));
+			Transform start = copy.transform.GetChild(0), end = copy.transform.GetChild(1), box = copy.transform.GetChild(2);
+			end.position = start.position + new Vector3(-3.0f, 4.0f, 0.0f);
+			Play.Do("frames 1");
+			Assert.True((box.up - new Vector3(-0.6f, 0.8f, 0.0f)).magnitude < 0.001f, name + "'s collider points along " + box.up);
+		}
+	}
+
+	// A fire wall coming from the right speeds up while the player is far ahead of it, to its left.
+	[Fact]
+	public void AFireWallFromTheRightSpeedsUpWhileThePlayerIsFarAhead()
+	{
+		Play.InLevel("LevelA");
+		GameObject wall = new GameObject("FireWallFromTheRight");
+		wall.transform.position = new Vector3(At().x + 30.0f, 0.6f, 0.0f);
+		wall.AddComponent<MovingFireWall>().m_direction = MovingFireWall.EFireWallDirection.RightToLeft;
+		Play.Do("frames 30");
+		Assert.True(wall.transform.position.x < At().x + 20.0f, "in a second the wall came to " + wall.transform.position);
+	}
+
+	// A player prefab with no intro effect still plays its intro, without errors.
+	[Fact]
+	public void APlayerWithNoIntroEffectStillPlaysTheIntro()
+	{
+		Play.Fresh();
+		Play.Do("frames 300");
+		Play.SavedToWeb();
+		Game.Instance().GetComponent<PlayerSpawnManager>().m_playerPrefab.GetComponent<HermesPlayerAnimation>().m_introEffect = null;
+		Game.Instance().LoadLevel("LevelA");
+		string output = Play.Do("frames 10");
+		Assert.DoesNotContain("null", output);
+		Assert.True(Player().IsPlayingIntro());
+		bool intro = false;
+		foreach (AnimationState state in Player().animation)
+			intro |= state.enabled && state.name.EndsWith("Intro");
+		Assert.True(intro);
+	}
 }
