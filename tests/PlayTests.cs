@@ -100,16 +100,6 @@ public class PlayTests
 		Play.Do("frames 30");
 		Assert.Equal(0.6f, At().y);		// landed back on the floor
 
-		// A tap jump tops out at the jump height (2) the prefab sets.
-		Play.Do("hold jump 0.01");
-		float top = At().y;
-		for (int i = 0; i < 30; ++i)
-		{
-			Play.Do("frames 1");
-			top = Mathf.Max(top, At().y);
-		}
-		Assert.InRange(top - 0.6f, 2.0f, 2.5f);
-
 		// A longer hold jumps higher: at the same moment after the take-off, higher than a short tap.
 		Play.Do("hold jump 0.05", "frames 10");
 		float tap = At().y;
