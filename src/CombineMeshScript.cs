@@ -24,7 +24,7 @@ public class CombineMeshScript : MonoBehaviour {
 
 		while (i < meshFilters.Length) 
 		{
-			MeshFilter mf = meshFilters[i] as MeshFilter;
+			MeshFilter mf = meshFilters[i];
 			
 			combine[i - 1].mesh = mf.sharedMesh;
 			// Relative to this object, whose own transform then places the merged mesh in the world.
