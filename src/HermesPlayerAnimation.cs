@@ -34,18 +34,18 @@ public class HermesPlayerAnimation : MonoBehaviour
 		
 		if(m_slidingEffect)
 		{
-			GameObject obj = Instantiate(m_slidingEffect, transform.position, transform.rotation)
+			GameObject slidingEffectObject = Instantiate(m_slidingEffect, transform.position, transform.rotation)
 				as GameObject;
-			obj.transform.parent = transform;
-			m_slidingEffectEmitters = obj.GetComponentsInChildren<ParticleEmitter>();	
+			slidingEffectObject.transform.parent = transform;
+			m_slidingEffectEmitters = slidingEffectObject.GetComponentsInChildren<ParticleEmitter>();	
 		}
 		
 		if(m_nershinEffect)
 		{
-			GameObject obj = Instantiate(m_nershinEffect, transform.position, transform.rotation)
+			GameObject nershinEffectObject = Instantiate(m_nershinEffect, transform.position, transform.rotation)
 				as GameObject;
-			obj.transform.parent = transform;
-			m_nershinEffectEmitters = obj.GetComponentInChildren<TrailRenderer>();
+			nershinEffectObject.transform.parent = transform;
+			m_nershinEffectEmitters = nershinEffectObject.GetComponentInChildren<TrailRenderer>();
             m_tailMaxLength = m_nershinEffectEmitters.time;
             m_nershinEffectEmitters.time = 0f;
 		}
