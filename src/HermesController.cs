@@ -1205,12 +1205,10 @@ public class HermesController : PlayerController
 
 		float dot = -Vector3.Dot( vector, normal );
 
-		Vector3 vec1 = normal * dot + vector;
-		Vector3 vec2 = vec1 + dot * normal;
+		Vector3 alongWall = normal * dot + vector;
+		Vector3 reflected = alongWall + dot * normal;
 
-		Vector3 vec3 = vec2 * length;
-
-		return vec3;
+		return reflected * length;
 	}
 
 	protected override void OnDeath()
