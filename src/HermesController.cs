@@ -1536,13 +1536,13 @@ public class HermesController : PlayerController
 	{
 		m_invincibilityEffect.SetActiveRecursively(true);
 		
-		GameObject[] go = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject[] allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		
 		List<DamagePlayerListener> enemyList = new List<DamagePlayerListener>();
 		
 		m_InvinicibilityActivated = true;
 		
-		foreach(GameObject g in go)
+		foreach(GameObject g in allObjects)
 		{
 			DamagePlayerListener enemy = g.GetComponent<DamagePlayerListener>();
 		
@@ -1576,13 +1576,13 @@ public class HermesController : PlayerController
 	{
 		m_invincibilityEffect.SetActiveRecursively(false);
 		
-		GameObject[] go = FindObjectsOfType(typeof(GameObject)) as GameObject[];
+		GameObject[] allObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		
 		List<DamagePlayerListener> enemyList = new List<DamagePlayerListener>();
 		
 		m_InvinicibilityActivated = false;
 		
-		foreach(GameObject g in go)
+		foreach(GameObject g in allObjects)
 		{
 			DamagePlayerListener enemy = g.GetComponent<DamagePlayerListener>();
 		
