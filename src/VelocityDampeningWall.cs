@@ -55,17 +55,17 @@ public class VelocityDampeningWall : SpecialWall
                     }
                 }
 
-                Transform rightRailing = meshTransf.FindChild("RailingLeft");
-                if(rightRailing)
-                {
-                    rightRailing.localScale = new Vector3(xScale, rightRailing.localScale.y, rightRailing.localScale.x);
-                }
-
-                Transform leftRailing = meshTransf.FindChild("RailingRight");
+                Transform leftRailing = meshTransf.FindChild("RailingLeft");
                 if(leftRailing)
                 {
-                    leftRailing.localPosition += new Vector3((1f - yScale) * xScale, 0.0f, 0.0f);
                     leftRailing.localScale = new Vector3(xScale, leftRailing.localScale.y, leftRailing.localScale.x);
+                }
+
+                Transform rightRailing = meshTransf.FindChild("RailingRight");
+                if(rightRailing)
+                {
+                    rightRailing.localPosition += new Vector3((1f - yScale) * xScale, 0.0f, 0.0f);
+                    rightRailing.localScale = new Vector3(xScale, rightRailing.localScale.y, rightRailing.localScale.x);
                 }
 
                 Transform frontRailing = meshTransf.FindChild("FrontRailing");
