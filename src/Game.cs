@@ -96,7 +96,7 @@ public class Game : MonoBehaviour
 			m_bHaveCreatedInstance = true;
 			GameObject newGame = (GameObject) GameObject.Instantiate(Resources.Load("Framework/Game"));
 			GameObject.DontDestroyOnLoad(newGame);
-			m_instance = (Game) newGame.GetComponent<Game>();
+			m_instance = newGame.GetComponent<Game>();
 			
 			if(!m_instance)
 			{
@@ -158,7 +158,7 @@ public class Game : MonoBehaviour
 			}
 
 			// find/init the loading screen
-			m_instance.m_loadingScreen = (LoadingScreen)newGame.GetComponentInChildren<LoadingScreen>();
+			m_instance.m_loadingScreen = newGame.GetComponentInChildren<LoadingScreen>();
 			m_instance.m_loadingScreen.SetState(LoadingScreen.State.Hidden);
 
 			// cache the player's saved control scheme
