@@ -203,14 +203,14 @@ public class AchievementsManager
 	{
 		// Checking m_unlocked first skips condition work for anything already unlocked and avoids
 		// asking the service again.
-		foreach(Achievement m_achievement in m_achievements)
+		foreach(Achievement achievement in m_achievements)
 		{
 			// If the OpenFeint controller is missing, UnlockAchievement leaves m_unlocked false.
 			// The achievement is then retried at the next level end, and its dependents stay
 			// locked until then.
-			if(m_achievement.m_unlocked == false && m_achievement.LevelEndedEvent())
+			if(achievement.m_unlocked == false && achievement.LevelEndedEvent())
 			{
-				m_achievement.UnlockAchievement();
+				achievement.UnlockAchievement();
 			}
 		}
 	}
