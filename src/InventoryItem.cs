@@ -125,16 +125,16 @@ public class InventoryItem
 
 	public void Deserialize( string s )
 	{
-		string[] s2 = s.Split('-');
-		if ( s2.Length != 3 )
+		string[] parts = s.Split('-');
+		if ( parts.Length != 3 )
 		{
 			Debug.LogError("InventoryItem::Deserialize failed with: " + s);
 			return;
 		}
 		
-		m_itemType 	= (EItemType)Enum.Parse(typeof(EItemType), s2[0]);
-		uint count 	= System.Convert.ToUInt32( s2[1] );
+		m_itemType 	= (EItemType)Enum.Parse(typeof(EItemType), parts[0]);
+		uint count 	= System.Convert.ToUInt32( parts[1] );
 		m_count		= System.Convert.ToInt32( count );
-		m_timeStamp	= System.Convert.ToDateTime( s2[2], CultureInfo.InvariantCulture );
+		m_timeStamp	= System.Convert.ToDateTime( parts[2], CultureInfo.InvariantCulture );
 	}
 }
