@@ -272,8 +272,8 @@ public class GameInputManager
 	{
 		if( listener )
 		{
-			GameInputListener i = m_inputListeners.Find( (GameInputListener findListener ) => { return findListener == listener; } );
-			if ( i == null )
+			GameInputListener existing = m_inputListeners.Find( (GameInputListener findListener ) => { return findListener == listener; } );
+			if ( existing == null )
 			{
 				m_inputListeners.Add( listener );
 				return true;
@@ -411,9 +411,9 @@ public class GameInputManager
 
 	void SendInputToListeners()
 	{
-		foreach (GameInputListener i in m_inputListeners.ToArray())	// a listener may unregister while handling its input
+		foreach (GameInputListener listener in m_inputListeners.ToArray())	// a listener may unregister while handling its input
 		{
-			i.m_gameObject.BroadcastMessage(i.m_function, m_inputState[(int)i.m_context] , SendMessageOptions.DontRequireReceiver);
+			listener.m_gameObject.BroadcastMessage(listener.m_function, m_inputState[(int)listener.m_context] , SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }
