@@ -541,9 +541,9 @@ public class Game : MonoBehaviour
 	//////////////////////////////////////////////////////////////////////
 
 	// called by the cheat menu
-	public void SetStarsLevelNames(ref List<string> m_levelNames)	// cheat level select needs this
+	public void SetStarsLevelNames(ref List<string> levelNames)	// cheat level select needs this
 	{
-		m_levelsInThisStar = m_levelNames;
+		m_levelsInThisStar = levelNames;
 	}
 	
 	public List<string> GetLevelsInThisStar()
