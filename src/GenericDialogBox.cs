@@ -115,8 +115,8 @@ public class GenericDialogBox : UIScreen
 			if (!this.m_bHasOrigSize)
 			{
 				this.m_bHasOrigSize = true;
-				this.m_origSize.x = (float)this.m_backdrop.width;
-				this.m_origSize.y = (float)this.m_backdrop.height;
+				this.m_origSize.x = this.m_backdrop.width;
+				this.m_origSize.y = this.m_backdrop.height;
 			}
 			this.m_backdrop.Hide(false);
 			UIUtils.SetSize(this.m_backdrop, 0f, this.m_origSize.y);
@@ -135,15 +135,15 @@ public class GenericDialogBox : UIScreen
 			this.m_bodyText.Hide(false);
 			UIUtils.SetAlpha(this.m_bodyText, 0f);
 			int numButtonsForLayout = this.GetNumButtonsForLayout();
-			float num = 0f;
+			float startDelay = 0f;
 			for (int i = 0; i < numButtonsForLayout; i++)
 			{
 				CaptionButton buttonForIndex = this.GetButtonForIndex(i);
 				buttonForIndex.Hide(false);
 				buttonForIndex.SetState(CaptionButton.State.Hidden);
-				buttonForIndex.SetStats(num, this.m_buttonMaxScale, this.m_buttonRiseTimerMax, this.m_buttonFallTimerMax, true);
+				buttonForIndex.SetStats(startDelay, this.m_buttonMaxScale, this.m_buttonRiseTimerMax, this.m_buttonFallTimerMax, true);
 				buttonForIndex.SetState(CaptionButton.State.PrepDelay);
-				num += this.m_buttonPrepDelayMax;
+				startDelay += this.m_buttonPrepDelayMax;
 			}
 			break;
 		}
@@ -178,10 +178,10 @@ public class GenericDialogBox : UIScreen
 		{
 			this.m_scaleTimer = Mathf.Max(this.m_scaleTimer - uiDT, 0f);
 			this.m_fadeTimer = Mathf.Max(this.m_fadeTimer - uiDT, 0f);
-			float num = 1f - this.m_scaleTimer / this.m_BGScaleTimeMax;
-			UIUtils.SetSize(this.m_backdrop, this.m_origSize.x * num, this.m_origSize.y);
-			float num2 = 1f - this.m_fadeTimer / this.m_BGFadeTimeMax;
-			float alpha = num2 * this.m_maxAlpha;
+			float scaledTime = 1f - this.m_scaleTimer / this.m_BGScaleTimeMax;
+			UIUtils.SetSize(this.m_backdrop, this.m_origSize.x * scaledTime, this.m_origSize.y);
+			float fadedTime = 1f - this.m_fadeTimer / this.m_BGFadeTimeMax;
+			float alpha = fadedTime * this.m_maxAlpha;
 			UIUtils.SetAlpha(this.m_fullscreenFade, alpha);
 			if (this.m_scaleTimer <= 0f && this.m_fadeTimer <= 0f)
 			{
@@ -192,25 +192,25 @@ public class GenericDialogBox : UIScreen
 		case GenericDialogBox.State.ContentAppear:
 		{
 			this.m_titleFadeTimer = Mathf.Max(this.m_titleFadeTimer - uiDT, 0f);
-			float alpha2 = 1f - this.m_titleFadeTimer / this.m_titleFadeTimeMax;
-			UIUtils.SetAlpha(this.m_titleText, alpha2);
+			float titleAlpha = 1f - this.m_titleFadeTimer / this.m_titleFadeTimeMax;
+			UIUtils.SetAlpha(this.m_titleText, titleAlpha);
 			this.m_bodyFadeTimer = Mathf.Max(this.m_bodyFadeTimer - uiDT, 0f);
-			float alpha3 = 1f - this.m_bodyFadeTimer / this.m_bodyFadeTimeMax;
-			UIUtils.SetAlpha(this.m_bodyText, alpha3);
+			float bodyAlpha = 1f - this.m_bodyFadeTimer / this.m_bodyFadeTimeMax;
+			UIUtils.SetAlpha(this.m_bodyText, bodyAlpha);
 			if (this.m_titleFadeTimer <= 0f && this.m_bodyFadeTimer <= 0f)
 			{
-				bool flag = true;
+				bool bAllButtonsIdle = true;
 				int numButtonsForLayout = this.GetNumButtonsForLayout();
 				for (int i = 0; i < numButtonsForLayout; i++)
 				{
 					CaptionButton buttonForIndex = this.GetButtonForIndex(i);
 					if (buttonForIndex.GetState() != CaptionButton.State.Idle)
 					{
-						flag = false;
+						bAllButtonsIdle = false;
 						break;
 					}
 				}
-				if (flag)
+				if (bAllButtonsIdle)
 				{
 					if (this.m_buttonCancelDelegate != null)
 					{
