@@ -283,31 +283,23 @@ public class GenericDialogBox : UIScreen
 	}
 	public int GetNumButtonsForLayout()
 	{
-		int result;
 		switch (this.m_layout)
 		{
 		case GenericDialogBox.ButtonLayout.None:
-			result = 0;
-			return result;
+			return 0;
 		case GenericDialogBox.ButtonLayout.SingleSmall:
-			result = 1;
-			return result;
+			return 1;
 		case GenericDialogBox.ButtonLayout.TwinLargeVertical:
-			result = 2;
-			return result;
+			return 2;
 		case GenericDialogBox.ButtonLayout.TwinSmall:
-			result = 2;
-			return result;
+			return 2;
 		case GenericDialogBox.ButtonLayout.TripleLargeVertical:
-			result = 3;
-			return result;
+			return 3;
 		case GenericDialogBox.ButtonLayout.QuadSmall:
-			result = 4;
-			return result;
+			return 4;
 		}
 		UnityEngine.Debug.LogError("Unknown/unsupported button layout!");
-		result = 0;
-		return result;
+		return 0;
 	}
 	public CaptionButton GetButtonForIndex(int index)
 	{
