@@ -260,13 +260,13 @@ public class FeedbackDialogBox : UIScreen
 
                     if(m_titleFadeTimer <= 0 && m_bodyFadeTimer <= 0)
                     {
-                        bool noState = true;
+                        bool allButtonsIdle = true;
                         if(m_buttonSend.GetState() != CaptionButton.State.Idle)
-                            noState = false;
+                            allButtonsIdle = false;
                         if(m_buttonCancel.GetState() != CaptionButton.State.Idle)
-                            noState = false;
+                            allButtonsIdle = false;
 
-                        if(noState)
+                        if(allButtonsIdle)
                         {
                             // Done animating everything in...
                             SetState(State.Idle);

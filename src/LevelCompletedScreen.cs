@@ -291,18 +291,18 @@ public abstract class LevelCompletedScreen : UIScreen
             case State.ButtonsAppear:
 
                 List<ButtonEntry> buttonList = GetButtonList();
-                bool allIdle = false;
+                bool anyButtonNotIdle = false;
                 foreach (ButtonEntry b in buttonList)
                 {
                     b.m_buttonObj.OnUpdate(uiDT);
 
                     if (b.m_buttonObj.GetState() != CaptionButton.State.Idle)
                     {
-                        allIdle = true;
+                        anyButtonNotIdle = true;
                     }
                 }
 
-                if (!allIdle)
+                if (!anyButtonNotIdle)
                 {
                     SetState(State.CheckForDebugStats);
                 }
@@ -538,7 +538,7 @@ public abstract class LevelCompletedScreen : UIScreen
         else
         {
             minutes = (int)(fSeconds / 60.0f);
-            fSeconds = Mathf.Max(0.0f, fSeconds - (minutes * (float)60.0f));
+            fSeconds = Mathf.Max(0.0f, fSeconds - (minutes * 60.0f));
             seconds = (int)fSeconds;
         }
         string ret = string.Format("{0:00}:{1:00}", minutes, seconds);
