@@ -189,9 +189,9 @@ public class LevelCompletedScreen_Bonus : LevelCompletedScreen
 
 		        //how fast we count scrap depends upon how much we got, don't wanna take forever
 		        float scrapCountTime = m_scoreForThisLevel / m_countUpScrapRate;
-		        float scrapCountTime2 = Mathf.Clamp(scrapCountTime, m_countUpScrapMin, m_countUpScrapMax);
+		        float clampedScrapCountTime = Mathf.Clamp(scrapCountTime, m_countUpScrapMin, m_countUpScrapMax);
 		
-                m_countUpTimerMaxDuration = scrapCountTime2;
+                m_countUpTimerMaxDuration = clampedScrapCountTime;
                 m_countUpTimer = m_countUpTimerMaxDuration;
 		        break;
 		        

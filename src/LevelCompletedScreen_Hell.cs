@@ -306,9 +306,9 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
                 int value = collMngr.GetValueOfRecievedCollectables();
                 
 		        float scrapCountTime = value / m_countUpScrapRate;
-		        float scrapCountTime2 = Mathf.Clamp(scrapCountTime, m_countUpScrapMin, m_countUpScrapMax);
+		        float clampedScrapCountTime = Mathf.Clamp(scrapCountTime, m_countUpScrapMin, m_countUpScrapMax);
 		
-                m_countUpTimerMaxDuration = scrapCountTime2;
+                m_countUpTimerMaxDuration = clampedScrapCountTime;
                 m_countUpTimer = m_countUpTimerMaxDuration;
 
 		        break;
@@ -360,9 +360,9 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
 		        //how fast we count up time depends upon how much we got, don't wanna take forever
                 float time = Game.Instance().GetTimeInLevel() - Camera.mainCamera.GetComponent<CameraScrolling>().m_timeOnIntroCamera;
        	        float parTimeCountTime = time / m_countUpParTimeRate;
-		        float parTimeCountTime2 = Mathf.Clamp(parTimeCountTime, m_countUpParTimeMin, m_countUpParTimeMax);
+		        float clampedParTimeCountTime = Mathf.Clamp(parTimeCountTime, m_countUpParTimeMin, m_countUpParTimeMax);
 		
-                m_countUpTimerMaxDuration = parTimeCountTime2;
+                m_countUpTimerMaxDuration = clampedParTimeCountTime;
                 m_countUpTimer = m_countUpTimerMaxDuration;
 		        break;
 		        
@@ -669,8 +669,8 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
         if (showGoalHellScrap)
         {
             m_catPlayerStatHellScrap.Hide(!showGoalHellScrap);
-            int value2 = (int)valueForScrap;
-            string valueStr = value2.ToString();
+            int value = valueForScrap;
+            string valueStr = value.ToString();
             UIUtils.SetText(m_catPlayerStatHellScrap, valueStr);
         }
         
@@ -712,9 +712,9 @@ public class LevelCompletedScreen_Hell : LevelCompletedScreen
         if (showTime)
         {
             m_catPlayerStatTime.Hide(!showTime);
-            float time1 = timeForTime;
-            string timeStr1 = ConvertSecondsToString(time1);
-            UIUtils.SetText(m_catPlayerStatTime, timeStr1);
+            float time = timeForTime;
+            string timeStr = ConvertSecondsToString(time);
+            UIUtils.SetText(m_catPlayerStatTime, timeStr);
         }      
     }
 
