@@ -676,9 +676,9 @@ public class LevelSelectButton : MonoBehaviour
 				case State.DialogDisappear:
 					{
 						m_timer = Mathf.Max(m_timer - dt, 0.0f);
-						float outFrac2 = 1.0f - (m_timer / m_parentScreen.m_infernoDialogSlideBackTime);
-						float yVal2 = Mathf.Lerp(m_endYPos, m_startYPos, outFrac2);
-						m_parentObj.transform.position = new Vector3(m_parentObj.position.x, yVal2, m_parentObj.position.z);
+						float outFrac = 1.0f - (m_timer / m_parentScreen.m_infernoDialogSlideBackTime);
+						float yVal = Mathf.Lerp(m_endYPos, m_startYPos, outFrac);
+						m_parentObj.transform.position = new Vector3(m_parentObj.position.x, yVal, m_parentObj.position.z);
 
 						if (m_timer <= 0.0f)
 						{
