@@ -135,19 +135,19 @@ public class OnMetronome : MonoBehaviour
 		// tail after the loop yields 10.
 		if (m_TriggerBeats != string.Empty)
 		{
-			int expectedVal = 0;
+			int entryStart = 0;
 			string output;
 			for (int index = 0; index < m_TriggerBeats.Length; index++)
 			{
 				if (m_TriggerBeats[index] == ',')
 				{
-					output = m_TriggerBeats.Substring(expectedVal, index - expectedVal);
+					output = m_TriggerBeats.Substring(entryStart, index - entryStart);
 					m_RelevantBeatCounts.Add(int.Parse(output));
-					expectedVal = index + 1;
+					entryStart = index + 1;
 				}
 			}
 			//put the last value which doesn't have a comma after it
-			output = m_TriggerBeats.Substring(expectedVal, m_TriggerBeats.Length - expectedVal);
+			output = m_TriggerBeats.Substring(entryStart, m_TriggerBeats.Length - entryStart);
 			m_RelevantBeatCounts.Add(int.Parse(output));
 		}
 		else // fall back on our measures per period and the relevant beats of the metronome to determine when we are going to trigger stuff
@@ -339,7 +339,7 @@ public class OnMetronome : MonoBehaviour
 	public void DecreaseReleventBeatSpeed()
 	{
 		// Whole is the coarsest resolution, so this stops there.
-		if ((int)m_RelevantBeats == 0)
+		if (m_RelevantBeats == ERelevantBeats.Whole)
 		{
 			return;	
 		}
