@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[AddComponentMenuAttribute("UI/Screen Elements/Star Select Button")]
+[AddComponentMenu("UI/Screen Elements/Star Select Button")]
 public class StarSelectButton : MonoBehaviour
 {
     public enum State
