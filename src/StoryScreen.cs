@@ -31,10 +31,6 @@ public class StoryScreen : UIScreen
 
 	public bool m_alwaysShow = true;
 
-	public StoryScreen()
-	{
-	}
-
 	private void Start()
 	{
 		this.SetState(StoryScreen.State.Hidden);
@@ -45,17 +41,16 @@ public class StoryScreen : UIScreen
 		this.m_fadeSprite.Hide(true);
 		this.m_invisibleButton.Hide(true);
 		this.m_backdropSprite.Hide(true);
-		StoryFrame[] mStoryFrames = this.m_storyFrames;
-		for (int i = 0; i < mStoryFrames.Length; i++)
+		for (int i = 0; i < this.m_storyFrames.Length; i++)
 		{
-			StoryFrame storyFrame = mStoryFrames[i];
+			StoryFrame storyFrame = this.m_storyFrames[i];
 			storyFrame.SetState(StoryFrame.State.Hidden);
 		}
 	}
 
 	public bool RequestToShow(bool bOverrideShow)
 	{
-		bool flag = true;
+		bool bShouldShow = true;
 		if (!this.m_alwaysShow)
 		{
 			if (this.m_playerPrefString == string.Empty)
@@ -64,20 +59,20 @@ public class StoryScreen : UIScreen
 			}
 			if (PlayerPrefs.GetInt(this.m_playerPrefString, -1) == 1)
 			{
-				flag = false;
+				bShouldShow = false;
 			}
 			PlayerPrefs.SetInt(this.m_playerPrefString, 1);
 			PlayerPrefs.Save();
 		}
 		if (bOverrideShow)
 		{
-			flag = true;
+			bShouldShow = true;
 		}
-		if (flag)
+		if (bShouldShow)
 		{
 			Game.Instance().GetUIScreenManager().PushScreen(this);
 		}
-		return flag;
+		return bShouldShow;
 	}
 
 	private void SetState(StoryScreen.State destState)
@@ -128,9 +123,9 @@ public class StoryScreen : UIScreen
 			}
 			case StoryScreen.State.ShowingFrames:
 			{
-				StoryFrame item = this.m_storyFrames[this.m_currStoryFrame];
-				item.OnUpdate(uiDT);
-				if (item.GetState() == StoryFrame.State.Finished)
+				StoryFrame storyFrame = this.m_storyFrames[this.m_currStoryFrame];
+				storyFrame.OnUpdate(uiDT);
+				if (storyFrame.GetState() == StoryFrame.State.Finished)
 				{
 					this.m_currStoryFrame++;
 					if (this.m_currStoryFrame >= this.m_storyFrames.Length)
