@@ -364,7 +364,7 @@ public class TitleScreen : UIScreen
 				m_fadeSprite.Hide(false);
 				m_lorleTecBackdrop.Hide(false);
 				m_idleTimer = Mathf.Max(0.0f, m_idleTimer - uiDT);
-				float fadeAlpha = (float)m_idleTimer / (float)m_splashFadeUpTime;
+				float fadeAlpha = m_idleTimer / m_splashFadeUpTime;
 				UIUtils.SetAlpha(m_fadeSprite, fadeAlpha);
 				if (m_idleTimer <= 0.0f)
 				{
@@ -377,7 +377,7 @@ public class TitleScreen : UIScreen
 		
 			m_idleTimer = Mathf.Max(0.0f, m_idleTimer - uiDT);
 			m_splashTextFadeTimer = Mathf.Max(0.0f, m_splashTextFadeTimer - uiDT);
-			float textAlpha = 1.0f - ((float)m_splashTextFadeTimer / (float)m_splashTextFadeUpTime);
+			float textAlpha = 1.0f - (m_splashTextFadeTimer / m_splashTextFadeUpTime);
 			UIUtils.SetAlpha(m_lorleTecSplashText, textAlpha);
  
 			if (m_idleTimer <= 0.0f)
@@ -397,7 +397,7 @@ public class TitleScreen : UIScreen
 			break;
 		case State.LorleTecSplashFadeDown:
 			m_idleTimer = Mathf.Max(0.0f, m_idleTimer - uiDT);
-			float glowAlpha = 1.0f - ((float)m_idleTimer / (float)m_splashFadeDownTime);
+			float glowAlpha = 1.0f - (m_idleTimer / m_splashFadeDownTime);
 			UIUtils.SetAlpha(m_fadeSprite, glowAlpha);
 			
 			if (m_idleTimer <= 0.0f)
@@ -420,7 +420,7 @@ public class TitleScreen : UIScreen
 			
 			m_idleTimer = Mathf.Max(m_idleTimer - uiDT, 0.0f);
 			
-			float backAlpha = (float)m_idleTimer / (float)m_spaceFadeInTime;
+			float backAlpha = m_idleTimer / m_spaceFadeInTime;
 			UIUtils.SetAlpha(m_fadeSprite, backAlpha);
 			
 			if (m_idleTimer <= 0.0f)
@@ -440,7 +440,7 @@ public class TitleScreen : UIScreen
 		case State.OutlineFadesIn:
 			m_outlineFadeInTimer = Mathf.Max(m_outlineFadeInTimer - uiDT, 0.0f);
 			
-			float alpha = 1.0f - ((float)m_outlineFadeInTimer / (float)m_outlineFadeInTime);
+			float alpha = 1.0f - (m_outlineFadeInTimer / m_outlineFadeInTime);
 			UIUtils.SetAlpha(m_titleOutlineSprite, alpha);
 
 			if (m_outlineFadeInTimer <= 0.0f)
@@ -460,7 +460,7 @@ public class TitleScreen : UIScreen
 		case State.NameMoveUp:
 			//
 			m_moveTimer = Mathf.Max(m_moveTimer - uiDT, 0.0f);
-			float moveAlpha = 1.0f - (float)m_moveTimer / (float)m_titleMoveToTargetTime;
+			float moveAlpha = 1.0f - m_moveTimer / m_titleMoveToTargetTime;
 			
 			Vector3 src = new Vector3(m_titleOutlineSprite.transform.position.x, m_titleOrigPosY, m_titleOutlineSprite.transform.position.z);
 			Vector3 dest = new Vector3(src.x, m_titleTargetPos.position.y, src.z);
@@ -497,7 +497,7 @@ public class TitleScreen : UIScreen
 			//
 			m_shopButtonTimer = Mathf.Max(m_shopButtonTimer - uiDT, 0.0f);
 			
-			float shopButtonMoveAlpha = 1.0f - (float)m_shopButtonTimer / (float)m_shopButtonMoveInTime;
+			float shopButtonMoveAlpha = 1.0f - m_shopButtonTimer / m_shopButtonMoveInTime;
 			
 			//	We work off the constant x-pos from prefab
 			Vector3 shopButtonSrc = new Vector3(m_shopButton.transform.position.x, m_shopOffscreenPos.transform.position.y, m_shopButton.transform.position.z);
