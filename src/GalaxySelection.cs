@@ -251,9 +251,9 @@ public class GalaxySelection : UIScreen
                 m_crystalButton.controlIsEnabled = false;
                 break;
             case State.Appearing:
-                int scrapCollected = PlayerPrefs.GetInt("TotalValueOfFlamingCollectablesSecured");
-                int junkCollected = PlayerPrefs.GetInt("TotalValueOfCollectablesSecured");
-                m_scrapTotals.SetStats(junkCollected, scrapCollected);
+                int infernoScrap = PlayerPrefs.GetInt("TotalValueOfFlamingCollectablesSecured");
+                int normalScrap = PlayerPrefs.GetInt("TotalValueOfCollectablesSecured");
+                m_scrapTotals.SetStats(normalScrap, infernoScrap);
                 m_scrapTotals.SetState(GalaxySelectScrapTotals.State.MovingOnscreen);
                 m_pauseButton.Hide(false);
                 m_crystalButton.Hide(false);
@@ -552,17 +552,17 @@ public class GalaxySelection : UIScreen
         // get a star's score
         int newScrap = 0;
         int numJunkToUnlock = star.m_numJunkToUnlock;
-        int glowJunkCollected = 0;
+        int numReqdByGalaxy = 0;
         if (star.m_requiresFlamingJunkToUnlock)
         {
             newScrap = PlayerPrefs.GetInt("TotalValueOfFlamingCollectablesSecured");
             if (parentGalaxy.m_requiresFlamingJunkToUnlock)
             {
-                glowJunkCollected = parentGalaxy.m_numJunkToUnlock;
+                numReqdByGalaxy = parentGalaxy.m_numJunkToUnlock;
             }
             else
             {
-                glowJunkCollected = 0;
+                numReqdByGalaxy = 0;
             }
         }
         else
@@ -570,17 +570,17 @@ public class GalaxySelection : UIScreen
             newScrap = PlayerPrefs.GetInt("TotalValueOfCollectablesSecured");
             if (parentGalaxy.m_requiresFlamingJunkToUnlock)
             {
-                glowJunkCollected = 0;
+                numReqdByGalaxy = 0;
             }
             else
             {
-                glowJunkCollected = parentGalaxy.m_numJunkToUnlock;
+                numReqdByGalaxy = parentGalaxy.m_numJunkToUnlock;
             }
         }
 
         string starName = star.m_worldNumber.ToString() + ". " + star.m_starName;
         
-        button.SetStats(this, star, starName, numJunkToUnlock, newScrap, glowJunkCollected,
+        button.SetStats(this, star, starName, numJunkToUnlock, newScrap, numReqdByGalaxy,
                         m_starButtonScaleUpTime, m_starButtonFadeUpTime, m_starButtonMeterFillUpTime,
                         m_starButtonMeterFadeUpTime, m_starButtonMeterFadeDownTime, m_starButtonMeterStartColor,
                         m_starButtonMeterEndColor, m_starButtonMeterColorBehavior, delay);
@@ -600,17 +600,17 @@ public class GalaxySelection : UIScreen
             int numJunkToUnlock = galaxy.m_numJunkToUnlock;
             bool isFlamingJunk = galaxy.m_requiresFlamingJunkToUnlock;
 
-            int glowJunkCollected = 0;
+            int numReqdByGalaxy = 0;
             if (isFlamingJunk)
             {
                 newScrap = PlayerPrefs.GetInt("TotalValueOfFlamingCollectablesSecured");
                 if (m_activeGalaxy.m_requiresFlamingJunkToUnlock)
                 {
-                    glowJunkCollected = m_activeGalaxy.m_numJunkToUnlock;
+                    numReqdByGalaxy = m_activeGalaxy.m_numJunkToUnlock;
                 }
                 else
                 {
-                    glowJunkCollected = 0;
+                    numReqdByGalaxy = 0;
                 }
             }
             else
@@ -618,15 +618,15 @@ public class GalaxySelection : UIScreen
                 newScrap = PlayerPrefs.GetInt("TotalValueOfCollectablesSecured");
                 if (m_activeGalaxy.m_requiresFlamingJunkToUnlock)
                 {
-                    glowJunkCollected = 0;
+                    numReqdByGalaxy = 0;
                 }
                 else
                 {
-                    glowJunkCollected = m_activeGalaxy.m_numJunkToUnlock;
+                    numReqdByGalaxy = m_activeGalaxy.m_numJunkToUnlock;
                 }
             }
 
-            button.SetStats(Language.Get(galaxy.name), numJunkToUnlock, newScrap, glowJunkCollected,
+            button.SetStats(Language.Get(galaxy.name), numJunkToUnlock, newScrap, numReqdByGalaxy,
                             m_buttonScaleUpTime, m_buttonFadeUpTime, m_meterFillUpTime, m_meterFadeUpTime,
                             m_meterFadeDownTime, m_meterStartColor, m_meterEndColor, m_colorBehavior);
             button.SetState(GalaxySelectButton.State.DialogAppear);
